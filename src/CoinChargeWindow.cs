@@ -12,20 +12,20 @@ public class CoinChargeWindow : WindowAttachment
 	[SerializeField]
 	private OTSprite		m_BackButton;
 	[SerializeField]
-	private OTSprite[]		m_ChargeButton;
+	private OTSprite[]		m_ChargeButton = new OTSprite[5];
 	[SerializeField]
-	private OTTextSprite[]	m_ChargeButtonText;
+	private OTTextSprite[]	m_ChargeButtonText = new OTTextSprite[5];
 	[SerializeField]
-	private OTSprite[]		m_ChargeButtonValueType;
+	private OTSprite[]		m_ChargeButtonValueType = new OTSprite[5];
 	[SerializeField]
-	private ALTDynamicFont[]	m_ChargeVelueText;
+	private ALTDynamicFont[]	m_ChargeVelueText = new ALTDynamicFont[5];
 	[SerializeField]
 	private ScroolBar		m_ScroolBar;
 
 	[SerializeField]
-	private OTSprite[]		m_ItemChargeButton;
+	private OTSprite[]		m_ItemChargeButton = new OTSprite[5];
 	[SerializeField]
-	private ALTDynamicFont[]	m_ItemChargeButtonValueText;
+	private ALTDynamicFont[]	m_ItemChargeButtonValueText = new ALTDynamicFont[5];
 
 	[SerializeField]
 	private OTClippingAreaSprite	m_AreaSprite;

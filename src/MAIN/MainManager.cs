@@ -1505,7 +1505,7 @@ namespace MAIN
                 case eMODE_STATE.eLOST_HEART_MODE:
                     if (m_HeartLostWindow.isEnd()){
 
-                        if (m_HeartLostWindow.GetNextMode() == HeartLostWindowManager.eNEXT_ACTION_MODE.eCANCEL)
+                        if (m_HeartLostWindow.GetNextMode() == eMODE_STATE.eMAINGAME_MODE)
                         {
                             i_ChageGameMode(eMODE_STATE.eMAINGAME_MODE);
                         }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AllReword : MonoBehaviour
+{
+	public bool TouchNextButton() { return false; }
+	public bool TouchPassBookIcon() { return false; }
+}

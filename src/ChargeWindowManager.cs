@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ChargeWindowManager : WindowAttachment
+{
+	public bool isEndAction() { return false; }
+	public bool isEndActionOrderShitCharge() { return false; }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class NomoneySecondChanceManager : WindowAttachment
+{
+	public void SetTenBONum(int num) { }
+	public bool TouchEnterButton() { return false; }
+	public bool TouchCloseButton() { return false; }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PassbookWindow : MonoBehaviour
+{
+	public bool TouchBackButton() { return false; }
+	public bool TouchMapBackButton() { return false; }
+}
