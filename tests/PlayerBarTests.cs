@@ -1,7 +1,6 @@
 // The player bar, the first run, the heart charge window, the passbook, the idle screen saver and
 // the hidden commands, played through the scene.
 using System;
-using System.Linq;
 using MAIN;
 using UnityEngine;
 using Xunit;
