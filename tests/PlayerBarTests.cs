@@ -47,9 +47,6 @@ public class PlayerBarTests
         string dataPath;
         using (var scene = new GameScene())
         {
-            // The notice's art is taller than the screen.
-            var prefab = ((GameObject)Resources.Load("Component/TutoialFirstTimeWindow")).GetComponent<TutoialFirstTimeWindow>();
-            prefab.Get<OTSprite>("m_Window").worldSize = new Vector2(400f, 1200f);
             Assert.True(scene.Until(() => scene.Sprite("m_ButtonText") != null));
             scene.Frames(2);
             Assert.Equal("同意する", scene.Text("m_ButtonText"));
