@@ -257,6 +257,8 @@ public class HongKongPlayTests
         Assert.Equal(new[] { "3", "2", "1" }, counted.Where(t => t != "").ToArray());
         Assert.Equal(95, g.m_CoinNum);
         Assert.Equal("30", scene.Text("m_TimeText"));
+        var record = ConvenienceVliable.GetInstance();
+        Assert.Equal((1, 30, 8), (record.Get<int>("m_FailCount"), record.Get<int>("m_AddTime"), record.Get<List<int>>("m_RestPaiNumList")[0]));
         Assert.False(game.isConitnue());
         scene.Seconds(1.5f);
         Assert.Equal("29", scene.Text("m_TimeText"));

@@ -192,7 +192,9 @@ public class HongKongRuleTests
         Assert.Equal(("1段級クリア賞金", (long)prize), (line.InOutName, line.m_GetValue));
         Assert.True(global.CheckOpenStage(1));
         Assert.True(game.CheckSucccess());
+        Assert.True(scene.Until(() => scene.Sprite("Money7") != null, 10f));       // the money flies to the bar
         Assert.True(scene.Until(game.isEndGame, 20f));
+        Assert.DoesNotContain(Engine.Objects, o => o.name.StartsWith("Money"));
         Assert.Equal(Utility.StringsUtility.ChangeCurrency(prize), scene.Text("m_CoinGetTextFrame"));
         Assert.Contains("cm4=1", CGoogleAnalytics.Hits);
 
