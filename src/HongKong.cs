@@ -125,6 +125,7 @@ public class HongKong : MiniGameBase
 		m_SelectPai = null;
 		m_HintPaiA = null;
 		m_HintPaiB = null;
+		m_HintCount = 0.0f;
 
 		i_CreateBoard();
 		UpdateTimeText();
