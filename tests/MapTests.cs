@@ -9,7 +9,6 @@ static class MapScene
 {
     public static int TitleSequence(this GameScene s) { return ((object[])s.Main.Get<object>("State"))[0].Get<int>("m_Sequence"); }
     public static MainManager.eGameState GameState(this GameScene s) { return s.Main.Get<MainManager.eGameState>("m_GameState"); }
-    public static MainManager.eMODE_STATE Mode(this GameScene s) { return s.Main.Get<MainManager.eMODE_STATE>("m_Mode"); }
     public static bool OnMap(this GameScene s) { return s.Find<MapSelectManager>() != null && s.TitleSequence() == 5005 && s.Mode() == MainManager.eMODE_STATE.eMAINGAME_MODE; }
 
     /// <summary>A fresh start, past the first-run windows, then 始める.</summary>
@@ -48,11 +47,13 @@ public class MapTests
         Assert.Equal(ConvenienceVliable.GetInstance().GetMapSelectBgmName(), scene.Main.Get<string>("BgmName"));
         Assert.Equal("九級", scene.Text("StageButtonText0"));
         Assert.Equal("一級", scene.Text("StageButtonText8"));
+        Assert.NotNull(scene.Sprite("m_HeartIcon"));
 
         scene.Tap("m_BackButton");
         Assert.True(scene.Until(() => scene.Find<MapSelectManager>() == null && scene.TitleSequence() == 20));
         Assert.Null(scene.Sprite("StageButton0"));
         Assert.Null(scene.Sprite("Gate0"));
+        Assert.True(scene.Until(() => scene.Sprite("m_HeartIcon") == null));
         Assert.Equal(ConvenienceVliable.GetInstance().GetTitleBgmName(), scene.Main.Get<string>("BgmName"));
         scene.Tap("m_TitleButton");
         Assert.True(scene.Until(scene.OnMap));
@@ -139,7 +140,7 @@ public class MapTests
     }
 
     [Fact]
-    public void AGateStageClearShowsTheRewardWindowFirstNextGoesToTheMapAndItsIconToThePassbook()
+    public void AGateStageClearShowsTheRewardWindowFirstAndNextGoesToTheMap()
     {
         using var scene = MapScene.NewOnMap(() => G.m_HaveMoney = 1234);
         PlayAndClearAGateStage(scene);
@@ -152,9 +153,21 @@ public class MapTests
         scene.TapUntil("m_NextButton", scene.OnMap);
         Assert.Null(scene.Find<AllReword>());
         Assert.True(G.isOpenTimer);
+    }
+
+    [Fact]
+    public void ThePassbooksMapButtonOpensTheMapFromTheTitleMenuAndFromTheRewardWindow()
+    {
+        using var scene = new GameScene().PassFirstRun();
+        scene.Tap("m_PassBook");
+        scene.TapUntil("m_MapButton", scene.OnMap);
+        Assert.False(scene.Main.Get<bool>("m_isShortCutStart"));
 
         PlayAndClearAGateStage(scene);
         scene.TapUntil("m_PassBookIcon", () => scene.Find<PassbookWindow>() != null && scene.Mode() == MainManager.eMODE_STATE.ePASSBOOK_MODE);
+        scene.TapUntil("m_MapButton", scene.OnMap);
+        Assert.Null(scene.Find<AllReword>());
+        Assert.False(scene.Main.Get<bool>("m_isShortCutStart"));
     }
 
     [Fact]
