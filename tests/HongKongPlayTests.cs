@@ -11,16 +11,12 @@ static class Play
     public static HongKong Game(GameScene s) { return s.Find<HongKong>(); }
     static int Seq(GameScene s) { return Game(s).Get<int>("m_Sequence"); }
 
-    /// <summary>From the title menu (or the map) to the chosen stage's open start window.</summary>
+    /// <summary>From the title menu (or the map) by the stage's button to its open start window.</summary>
     public static void ChooseStage(GameScene s, int stage)
     {
-        // TODO the map's stage button
-        if (s.Find<MapSelectManager>() != null) UnityEngine.Object.Destroy(s.Find<MapSelectManager>().gameObject);
-        Global.GetInstance().m_SetPlanNumber = stage;
-        SceneManager.GetInstance().StartFadeIn();
-        s.Until(() => SceneManager.GetInstance().IsFinishFade());
-        SceneManager.GetInstance().StartFadeOut();
-        s.Main.i_ChangeState(MainManager.eGameState.eMainGame);
+        if (s.Find<MapSelectManager>() == null) s.Tap("m_TitleButton");
+        Assert.True(s.Until(s.OnMap, 20f), "no map");
+        s.Tap("StageButton" + stage);
         Assert.True(s.Until(() => Game(s) != null && Seq(s) == 15, 20f), "no start window");
     }
 
@@ -31,7 +27,7 @@ static class Play
         Assert.True(s.Until(() => Seq(s) == 100, 10f), "play did not begin");
     }
 
-    public static bool OnMap(GameScene s) { return s.Until(() => s.Find<MapSelectManager>() != null && s.Find<HongKong>() == null, 20f); }
+    public static bool BackOnMap(GameScene s) { return s.Until(s.OnMap, 20f) && s.Find<HongKong>() == null; }
 
     /// <summary>Waits until the window has opened (WindowAttachment grows it to full size).</summary>
     public static void Opened(GameScene s, Component window)
@@ -90,7 +86,7 @@ public class HongKongPlayTests
         Assert.True(scene.Until(game.isEndGame, 20f));
 
         scene.Tap("m_MenuButton");
-        Assert.True(Play.OnMap(scene));
+        Assert.True(Play.BackOnMap(scene));
         Assert.Empty(Board.Tiles());
         Assert.Empty(Engine.Errors);
     }
@@ -108,7 +104,7 @@ public class HongKongPlayTests
         Assert.True(scene.Until(() => scene.Find<NoMoneyWindowManager>() != null));
         Play.Opened(scene, scene.Find<NoMoneyWindowManager>());
         scene.Tap("m_ButtonB");
-        Assert.True(Play.OnMap(scene));
+        Assert.True(Play.BackOnMap(scene));
         Assert.Equal((50L, 3), (g.m_HaveMoney, g.m_HeartNum));
 
         Play.ChooseStage(scene, 3);
@@ -198,7 +194,7 @@ public class HongKongPlayTests
         scene.Tap("m_StopButton");
         Assert.True(scene.Until(() => game.Get<int>("m_Sequence") == 210));
         scene.Tap("m_MiniGameStopLeftButton");
-        Assert.True(Play.OnMap(scene));
+        Assert.True(Play.BackOnMap(scene));
         Assert.Contains(CGoogleAnalytics.Hits, h => h.StartsWith("cd7=Stage 001") && h.EndsWith("途中でやめた"));
         Assert.Empty(Engine.Errors);
     }
@@ -276,7 +272,7 @@ public class HongKongPlayTests
         scene.Tap("m_ThirdButton");
         Assert.True(scene.Until(() => scene.Find<ContinueWindowStopWindow>().transform.localScale.x == 1f));
         scene.Tap("m_YesButton");
-        Assert.True(Play.OnMap(scene));
+        Assert.True(Play.BackOnMap(scene));
         Assert.Empty(Engine.Errors);
     }
 
@@ -296,7 +292,10 @@ public class HongKongPlayTests
         Assert.Equal(2, g.m_OpenGateStageNum);
         Assert.False(g.CheckOpenStage(3));
         scene.Tap("m_LeftButton");
-        Assert.True(scene.Until(() => scene.Find<AllReword>() != null && scene.Find<HongKong>() == null, 20f));
+        Assert.True(scene.Until(() => scene.Find<AllReword>() != null && scene.TitleSequence() == 5050, 20f));
+        Assert.Null(scene.Find<HongKong>());
+        Assert.Equal("1番街クリア！", scene.Text("m_TitleText"));
+        scene.TapUntil("m_NextButton", scene.OnMap);
         Assert.Empty(Engine.Errors);
     }
 }
