@@ -486,10 +486,7 @@ public class HongKong : MiniGameBase
 		// 街の最後のステージはゲートのタイマー、それ以外は次のステージを開ける
 		if( limit.m_CtrlGateNum[m_StageNumber] != 0 )
 		{
-			if( !global.CheckOpenStage( m_StageNumber + 1 ) )
-			{
-				global.SetTimerMode( m_StageNumber, limit.m_GateOpenTime[m_StageNumber] );
-			}
+			global.SetTimerMode( m_StageNumber, limit.m_GateOpenTime[m_StageNumber] );
 		}
 		else
 		{
