@@ -22,7 +22,6 @@ namespace UnityEngine
         public static readonly List<Exception> Errors = new List<Exception>();
         /// <summary>True once Application.Quit has been called.</summary>
         public static bool Ended { get; internal set; }
-        public static int FrameCount { get; private set; }
 
         /// <summary>Runs an action at the start of the next frame (callbacks of outside services).</summary>
         public static void Later(Action action) { s_Later.Add(action); }
@@ -40,7 +39,6 @@ namespace UnityEngine
             s_Later.Clear();
             Errors.Clear();
             Ended = false;
-            FrameCount = 0;
             Input.Clear();
             OTSprite.s_NextPlace = 0;
             Resources.s_Cache.Clear();
@@ -50,7 +48,6 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
-            FrameCount++;
             List<Action> later = s_Later;
             s_Later = new List<Action>();
             foreach (Action a in later) Guard(a);
@@ -214,7 +211,6 @@ namespace UnityEngine
             map[src.transform] = go.transform;
             go.transform.localPosition = parent == null ? src.transform.position : src.transform.localPosition;
             go.transform.localScale = src.transform.localScale;
-            go.transform.rotation = src.transform.rotation;
             if (parent != null) go.transform.SetParent(parent, false);
             foreach (Component c in src.m_Components)
             {

@@ -65,7 +65,6 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
-        public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy
         {
             get { return m_ActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
@@ -150,23 +149,15 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)m.Invoke(this, new[] { value }));
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = Engine.FindMethod(GetType(), methodName, 0);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
-
-        public void StopAllCoroutines() { Engine.s_Coroutines.RemoveAll(c => c.m_Owner == this); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
 
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Quaternion rotation { get; set; } = Quaternion.identity;
 
         public Vector3 position
         {
@@ -189,10 +180,6 @@ namespace UnityEngine
             if (newParent != null) newParent.m_Children.Add(this);
             if (worldPositionStays) position = world;
         }
-
-        public int childCount { get { return m_Children.Count; } }
-        public Transform GetChild(int index) { return m_Children[index]; }
-        public IEnumerator GetEnumerator() { return new List<Transform>(m_Children).GetEnumerator(); }
 
         public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.Translate(position); } }
         public Matrix4x4 worldToLocalMatrix { get { return Matrix4x4.Translate(-position); } }
