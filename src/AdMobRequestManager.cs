@@ -210,7 +210,7 @@ public class AdMobRequestManager : MonoBehaviour,ADS_MY.AdsInterface
 	//! Adsマネージャー向けの終了確認
 	public bool isEndShow()
 	{
-		return true;
+		return isAdsPrintEnd;
 	}
 	//! Adsマネージャー向けの成功確認
 	public bool isSuccessInterSticial()
