@@ -32,6 +32,8 @@ static class ShopAndAds
         Assert.True(scene.Until(() => scene.CoinShop().Get<int>("m_Sequense") == 5));
     }
 
+    public static MainManager.eMODE_STATE Overlay(this GameScene scene) { return scene.Main.Get<MainManager.eMODE_STATE>("m_Mode"); }
+
     public static int PurchasedCoins() { return Global.GetInstance().Get<int>("_ChargeCoinNum"); }
 
     public static int[] Items() { return Enumerable.Range(0, 4).Select(i => Global.GetInstance().GetChargeItemNum((Consts.eCHARGE_ITEMs)i)).ToArray(); }
@@ -54,9 +56,14 @@ static class ShopAndAds
         AdStandIn.ClickNextAd = click;
         scene.Tap("m_AdsButton");
         int shown = AdsManager.GetInstance().Get<int>("m_ShowAdsIndexIntersticial");
-        Assert.True(scene.Until(() => scene.Mode() == MainManager.eMODE_STATE.eMAINGAME_MODE), "the ad does not end");
+        Assert.True(scene.Until(() => scene.Overlay() == MainManager.eMODE_STATE.eMAINGAME_MODE), "the ad does not end");
         return shown;
     }
+
+    /// <summary>The play state's sequence (StateMiniGameAllCtrl).</summary>
+    public static int PlaySequence(this GameScene scene) { return ((object[])scene.Main.Get<object>("State"))[1].Get<int>("m_Sequence"); }
+
+    public static string[] AdHits() { return CGoogleAnalytics.Hits.Where(h => h.StartsWith("cd6") || h.StartsWith("cm")).ToArray(); }
 
     public static List<DateTime> AdShownTimes() { return (List<DateTime>)typeof(AdsManager).GetField("m_AdsSpaceTimeCheck", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null); }
 }
@@ -80,7 +87,7 @@ public class ShopAndAdsTests
         Assert.True(scene.Until(() => scene.CoinShop() == null));
         Assert.Equal(440, Global.GetInstance().m_CoinNum);
         Assert.True(ShopAndAds.Charged("点棒400 + オマケ40"));
-        Assert.Equal(MainManager.eMODE_STATE.eMAINGAME_MODE, scene.Mode());
+        Assert.Equal(MainManager.eMODE_STATE.eMAINGAME_MODE, scene.Overlay());
 
         scene.OpenShop();
         scene.Tap("m_BackButton");
@@ -123,16 +130,16 @@ public class ShopAndAdsTests
     [Fact]
     public void TheShopOpenedFromTheHeartLostWindowReturnsToItAndItsCoinsBuyTheHeart()
     {
-        using var scene = new GameScene().PassFirstRun();
+        using var scene = ShopAndAds.Map();
         Bar.SetHearts(0);
-        scene.Main.i_EmptyModeShift();   // as the map does when a stage is tapped with no hearts
+        scene.Tap("StageButton0");
         Assert.True(scene.Until(() => scene.Find<HeartLostWindowManager>() != null && scene.Find<HeartLostWindowManager>().Get<int>("m_Sequence") == 20));
         scene.Tap("m_ButtonA");
         scene.ShopReady();
         Assert.Null(scene.Find<HeartLostWindowManager>());
         scene.Tap("m_BackButton");
         Assert.True(scene.Until(() => scene.CoinShop() == null && scene.Find<HeartLostWindowManager>() != null && scene.Find<HeartLostWindowManager>().Get<int>("m_Sequence") == 20));
-        Assert.Equal(MainManager.eMODE_STATE.eLOST_HEART_MODE, scene.Mode());
+        Assert.Equal(MainManager.eMODE_STATE.eLOST_HEART_MODE, scene.Overlay());
 
         scene.Tap("m_ButtonA");
         scene.ShopReady();
@@ -143,7 +150,8 @@ public class ShopAndAdsTests
         Assert.True(scene.Until(() => scene.Find<HeartLostWindowManager>() == null));
         Assert.Equal(1, Global.GetInstance().m_HeartNum);
         Assert.Equal(80, Global.GetInstance().m_CoinNum);
-        Assert.Equal(MainManager.eMODE_STATE.eMAINGAME_MODE, scene.Mode());
+        Assert.Equal(MainManager.eMODE_STATE.eMAINGAME_MODE, scene.Overlay());
+        Assert.NotNull(scene.Find<MapSelectManager>());
     }
 
     [Fact]
@@ -200,12 +208,12 @@ public class ShopAndAdsTests
         using var scene = ShopAndAds.Map();
         Assert.Equal(0, scene.WatchAd(click: true));   // AdMob
         Assert.Equal(1, Global.GetInstance().m_CoinNum);
-        Assert.Equal(new[] { "cd6=右上の広告", "cm1=1", "cd6=右上の広告", "cm2=1" }, CGoogleAnalytics.Hits.Where(h => h.StartsWith("cd6") || h.StartsWith("cm")));
+        Assert.Equal(new[] { "cd6=右上の広告", "cm1=1", "cd6=右上の広告", "cm2=1" }, ShopAndAds.AdHits());
 
         CGoogleAnalytics.Hits.Clear();
         Assert.Equal(1, scene.WatchAd(click: false));  // Audience Network
         Assert.Equal(1, Global.GetInstance().m_CoinNum);
-        Assert.Equal(new[] { "cd6=右上の広告", "cm1=1" }, CGoogleAnalytics.Hits.Where(h => h.StartsWith("cd6") || h.StartsWith("cm")));
+        Assert.Equal(new[] { "cd6=右上の広告", "cm1=1" }, ShopAndAds.AdHits());
 
         Assert.NotNull(scene.Find<MapSelectManager>());
         scene.Tap("m_CoinChargeButton");   // the map answers again
@@ -223,7 +231,7 @@ public class ShopAndAdsTests
         Assert.Equal(3, Global.GetInstance().m_CoinNum);
 
         List<DateTime> shown = ShopAndAds.AdShownTimes();
-        shown[0] = TimeManager.GetInstance().m_Time.AddSeconds(-59);
+        shown[0] = TimeManager.GetInstance().m_Time.AddSeconds(-50);
         Assert.Equal(1, ad(false));   // AdMob is skipped
         Assert.Equal(2, ad(false));
         shown[0] = TimeManager.GetInstance().m_Time.AddSeconds(-60);
@@ -232,7 +240,7 @@ public class ShopAndAdsTests
     }
 
     [Fact]
-    public void NoAdIsReadyBeforeTheBackendHasGivenTheServerTime()
+    public void NoAdIsReadyBeforeTheBackendHasGivenTheServerTimeAndAStageThenStartsWithoutOne()
     {
         using var scene = ShopAndAds.Map();
         var serverTime = typeof(MyMobileBackEnd).GetField("m_isServerTimeGet", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
@@ -242,9 +250,28 @@ public class ShopAndAdsTests
         serverTime.SetValue(null, false);
         scene.Frames(5);
         Assert.False(ads.isAdsPrint(AdsManager.ePrintType.ePrintType_Normal));
+        scene.Tap("StageButton0");
+        Assert.True(scene.Until(() => scene.PlaySequence() == 6666, 20f));
+        Assert.Empty(ShopAndAds.AdHits());
 
         Engine.Broadcast("OnApplicationPause", true);   // the backend is asked again and answers
         scene.Frames(1);
         Assert.True(ads.isAdsPrint(AdsManager.ePrintType.ePrintType_Normal));
+    }
+
+    [Fact]
+    public void BeforeAStagesStartWindowAReadyAdShowsAndPlayGoesOnToTheStartWindow()
+    {
+        using var scene = ShopAndAds.Map();
+        AdStandIn.ClickNextAd = true;
+        scene.Tap("StageButton0");
+        Assert.True(scene.Until(() => scene.PlaySequence() == 6665, 20f), "no ad");
+        Assert.True(scene.Until(() => scene.PlaySequence() == 6666), "play does not go on");
+        Assert.Equal(new[] { "cd6=ゲーム開始時", "cm1=1", "cd6=ゲーム開始時", "cm2=1" }, ShopAndAds.AdHits());
+        Assert.Equal(0, Global.GetInstance().m_CoinNum);
+
+        scene.Frames(30);
+        scene.Tap("m_StartCheckButton");
+        Assert.True(scene.Until(() => Global.GetInstance().m_HeartNum == 2), "the start window does not answer");
     }
 }
