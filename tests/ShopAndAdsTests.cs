@@ -32,23 +32,11 @@ static class ShopAndAds
         Assert.True(scene.Until(() => scene.CoinShop().Get<int>("m_Sequense") == 5));
     }
 
-    public static MainManager.eMODE_STATE Overlay(this GameScene scene) { return scene.Main.Get<MainManager.eMODE_STATE>("m_Mode"); }
-
     public static int PurchasedCoins() { return Global.GetInstance().Get<int>("_ChargeCoinNum"); }
 
     public static int[] Items() { return Enumerable.Range(0, 4).Select(i => Global.GetInstance().GetChargeItemNum((Consts.eCHARGE_ITEMs)i)).ToArray(); }
 
     public static bool Charged(string text) { return CGoogleAnalytics.Hits.Contains("cd5=" + text); }
-
-    /// <summary>From the title to the map (the bar's ad button answers there).</summary>
-    public static GameScene Map()
-    {
-        GameScene scene = new GameScene().PassFirstRun();
-        scene.Tap("m_TitleButton");
-        Assert.True(scene.Until(() => scene.Find<MapSelectManager>() != null));
-        scene.Frames(2);
-        return scene;
-    }
 
     /// <summary>Taps the bar's ad button and waits until play is back; the network that showed (0 AdMob, 1 Audience Network, 2 Nend), or -1.</summary>
     public static int WatchAd(this GameScene scene, bool click)
@@ -56,7 +44,7 @@ static class ShopAndAds
         AdStandIn.ClickNextAd = click;
         scene.Tap("m_AdsButton");
         int shown = AdsManager.GetInstance().Get<int>("m_ShowAdsIndexIntersticial");
-        Assert.True(scene.Until(() => scene.Overlay() == MainManager.eMODE_STATE.eMAINGAME_MODE), "the ad does not end");
+        Assert.True(scene.Until(() => scene.Mode() == MainManager.eMODE_STATE.eMAINGAME_MODE), "the ad does not end");
         return shown;
     }
 
@@ -87,7 +75,7 @@ public class ShopAndAdsTests
         Assert.True(scene.Until(() => scene.CoinShop() == null));
         Assert.Equal(440, Global.GetInstance().m_CoinNum);
         Assert.True(ShopAndAds.Charged("点棒400 + オマケ40"));
-        Assert.Equal(MainManager.eMODE_STATE.eMAINGAME_MODE, scene.Overlay());
+        Assert.Equal(MainManager.eMODE_STATE.eMAINGAME_MODE, scene.Mode());
 
         scene.OpenShop();
         scene.Tap("m_BackButton");
@@ -130,7 +118,7 @@ public class ShopAndAdsTests
     [Fact]
     public void TheShopOpenedFromTheHeartLostWindowReturnsToItAndItsCoinsBuyTheHeart()
     {
-        using var scene = ShopAndAds.Map();
+        using var scene = MapScene.NewOnMap();
         Bar.SetHearts(0);
         scene.Tap("StageButton0");
         Assert.True(scene.Until(() => scene.Find<HeartLostWindowManager>() != null && scene.Find<HeartLostWindowManager>().Get<int>("m_Sequence") == 20));
@@ -139,7 +127,7 @@ public class ShopAndAdsTests
         Assert.Null(scene.Find<HeartLostWindowManager>());
         scene.Tap("m_BackButton");
         Assert.True(scene.Until(() => scene.CoinShop() == null && scene.Find<HeartLostWindowManager>() != null && scene.Find<HeartLostWindowManager>().Get<int>("m_Sequence") == 20));
-        Assert.Equal(MainManager.eMODE_STATE.eLOST_HEART_MODE, scene.Overlay());
+        Assert.Equal(MainManager.eMODE_STATE.eLOST_HEART_MODE, scene.Mode());
 
         scene.Tap("m_ButtonA");
         scene.ShopReady();
@@ -150,7 +138,7 @@ public class ShopAndAdsTests
         Assert.True(scene.Until(() => scene.Find<HeartLostWindowManager>() == null));
         Assert.Equal(1, Global.GetInstance().m_HeartNum);
         Assert.Equal(80, Global.GetInstance().m_CoinNum);
-        Assert.Equal(MainManager.eMODE_STATE.eMAINGAME_MODE, scene.Overlay());
+        Assert.Equal(MainManager.eMODE_STATE.eMAINGAME_MODE, scene.Mode());
         Assert.NotNull(scene.Find<MapSelectManager>());
     }
 
@@ -205,7 +193,7 @@ public class ShopAndAdsTests
     [Fact]
     public void TheBarsAdButtonShowsAnAdAClickedOneGivesACoinADismissedOneNoneAndTheMapGoesOn()
     {
-        using var scene = ShopAndAds.Map();
+        using var scene = MapScene.NewOnMap();
         Assert.Equal(0, scene.WatchAd(click: true));   // AdMob
         Assert.Equal(1, Global.GetInstance().m_CoinNum);
         Assert.Equal(new[] { "cd6=右上の広告", "cm1=1", "cd6=右上の広告", "cm2=1" }, ShopAndAds.AdHits());
@@ -223,7 +211,7 @@ public class ShopAndAdsTests
     [Fact]
     public void AdsRotateAdMobAudienceNetworkNendAndAdMobWaitsSixtySecondsAfterItShowed()
     {
-        using var scene = ShopAndAds.Map();
+        using var scene = MapScene.NewOnMap();
         Func<bool, int> ad = click => { scene.Seconds(1f); return scene.WatchAd(click); };
         Assert.Equal(0, ad(true));
         Assert.Equal(1, ad(true));
@@ -242,7 +230,7 @@ public class ShopAndAdsTests
     [Fact]
     public void NoAdIsReadyBeforeTheBackendHasGivenTheServerTimeAndAStageThenStartsWithoutOne()
     {
-        using var scene = ShopAndAds.Map();
+        using var scene = MapScene.NewOnMap();
         var serverTime = typeof(MyMobileBackEnd).GetField("m_isServerTimeGet", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
         AdsManager ads = AdsManager.GetInstance();
         Assert.True(ads.isAdsPrint(AdsManager.ePrintType.ePrintType_Normal));
@@ -262,7 +250,7 @@ public class ShopAndAdsTests
     [Fact]
     public void BeforeAStagesStartWindowAReadyAdShowsAndPlayGoesOnToTheStartWindow()
     {
-        using var scene = ShopAndAds.Map();
+        using var scene = MapScene.NewOnMap();
         AdStandIn.ClickNextAd = true;
         scene.Tap("StageButton0");
         Assert.True(scene.Until(() => scene.PlaySequence() == 6665, 20f), "no ad");
