@@ -10,10 +10,6 @@ namespace Utility
 		/// </summary>
 		public static bool JudgementPointToSprite( Vector2 point, OTSprite sprite )
 		{
-			if( sprite == null )
-			{
-				return false;
-			}
 			Vector2 center = sprite.worldPosition;
 			float halfW = Mathf.Abs( sprite.worldSize.x ) * 0.5f;
 			float halfH = Mathf.Abs( sprite.worldSize.y ) * 0.5f;
