@@ -39,6 +39,9 @@ public class HeartLostWindowManager : WindowAttachment
 
 	private int		m_Sequence;
 
+	// 課金のライフを売る画面（ChargeWindowManager）なら true
+	protected virtual bool isChargeHeart { get { return false; } }
+
 	
 	// 最初の挙動
 	private void Awake()
@@ -50,7 +53,7 @@ public class HeartLostWindowManager : WindowAttachment
 
 		m_ButtonBText.text = "広告を見てライフをゲット";
 
-		m_WindowTitleText.text = "ライフがなくなったよ";
+		m_WindowTitleText.text = isChargeHeart ? "ライフを追加" : "ライフがなくなったよ";
 		m_WindowTextOne.text = "次のライフまで";
 		m_WindowTextTwo.text = string.Empty;
 		m_WindowTextTwoSub.text = string.Empty;
@@ -100,7 +103,7 @@ public class HeartLostWindowManager : WindowAttachment
 					Global.GetInstance().UseCoin( USE_COIN, true );
 
 					// ハートが足りないので
-					Global.GetInstance().AddLife( false, 1 );
+					Global.GetInstance().AddLife( isChargeHeart, 1 );
 					
 					// セーブ
 					Global.GetInstance().i_SaveGlobalData();

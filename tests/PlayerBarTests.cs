@@ -177,16 +177,17 @@ public class PlayerBarTests
     }
 
     [Theory]
-    [InlineData(3, 50, 3, 30, false)]   // at the cap the coins are spent, the hearts stay at 3
+    [InlineData(3, 50, 4, 30, false)]   // a purchased heart goes past the cap of 3
     [InlineData(1, 20, 2, 0, false)]    // exactly enough
     [InlineData(1, 19, 1, 19, true)]    // one short: nothing spent, the shop opens
-    public void HeartRefillCostsTwentyCoinsCapsAtThreeAndShortOfCoinsAsksForTheShop(int hearts, int coins, int heartsAfter, int coinsAfter, bool shop)
+    public void HeartRefillCostsTwentyCoinsAddsAPurchasedHeartAndShortOfCoinsAsksForTheShop(int hearts, int coins, int heartsAfter, int coinsAfter, bool shop)
     {
         using var scene = Bar.Title();
         Bar.SetHearts(hearts);
         Bar.SetCoins(coins);
         ChargeWindowManager window = scene.OpenCharge();
         Assert.Equal("-20", scene.Text("m_ButtonANUMText"));
+        Assert.NotEqual("ライフがなくなったよ", scene.Text("m_WindowTitleText"));
         scene.Tap("m_ButtonA");
         Assert.True(scene.Until(() => window.isEndAction()));
         Assert.Equal(shop, window.isEndActionOrderShitCharge());
