@@ -155,6 +155,7 @@ public class AdMobRequestManager : MonoBehaviour,ADS_MY.AdsInterface
 	public void HandleAdLoadedBanner(object sender, EventArgs args)
 	{
 		evetext += "AdLodedBanner  ,";
+		m_isAdsUnderBannerLoaded = true;
 	}
 	public void HandleAdFailedToLoad(object sender,EventArgs args)
 	{

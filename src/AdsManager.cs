@@ -510,9 +510,8 @@ public class AdsManager : MonoBehaviour
 
 		DateTime TimeClassNext = Global.GetInstance().m_AdsSpaceTime;
 		
-		// Only non-normal types reach the server-time gap test, and those already returned false
-		// above, so normal calls skip it.
-		if (Printtype != ePrintType.ePrintType_Normal && TimeManager.GetInstance().m_Time - MyMobileBackEnd.GetServerTimelag() < TimeClassNext)
+		// No ad before the next allowed time that the last clicked ad set.
+		if (TimeManager.GetInstance().m_Time - MyMobileBackEnd.GetServerTimelag() < TimeClassNext)
 		{
 			return false;
 		}

@@ -42,14 +42,14 @@ public class AudioManager : Singleton<AudioManager> {
             // get quieter in turn.
             this.StockList = new SortedList<int, SeInfo>();
             this.PlayingList = new List<SeInfo>();
-            this.InitVolume = 1F;
+            this.InitVolume = 0.5F;
             this.MaxSeNum = 5;
             // Attenuate must be computed before the loop because every slot volume depends on it.
             this.Attenuate = i_CalcAttenuateRate();
             for (int i = 0; i < MaxSeNum; ++i)
             {
-                // Slot i plays at InitVolume * Attenuate^i. For example, with a rate of 0.5 the
-                // slots would be 1, 0.5, 0.25, 0.125 and 0.0625.
+                // Slot i plays at InitVolume * Attenuate^i. With InitVolume 0.5 the rate is about
+                // 0.52, so the slots are about 0.5, 0.26, 0.13, 0.07 and 0.04.
                 SeInfo info = new SeInfo(i, 0, InitVolume * Mathf.Pow(this.Attenuate, i));
                 this.StockList.Add(info.Index, info);
             }
@@ -327,6 +327,13 @@ public class AudioManager : Singleton<AudioManager> {
         public void PlayBGM(string resName,float fadetime)
         {
 
+            if (m_FadeoutBGMName != string.Empty && m_FadeoutBGMName != m_CurrentBGMName && m_FadeoutBGMName != resName)
+            {
+                // A track still fading out is no longer updated once another takes its place, so
+                // it is stopped at once.
+                m_BGMs[m_FadeoutBGMName].PauseBgm();
+                m_BGMs[m_FadeoutBGMName].StopBgm(0f);
+            }
             if (m_CurrentBGMName != string.Empty)
             {
                 // The previous track fades out over the same time the new one fades in, which
@@ -372,6 +379,8 @@ public class AudioManager : Singleton<AudioManager> {
                 m_BGMs[key[i]].FinalizeBgm();
             }
             m_BGMs.Clear();
+            m_CurrentBGMName = string.Empty;
+            m_FadeoutBGMName = string.Empty;
         }
 
         public void SetMute()
@@ -461,10 +470,12 @@ public class AudioManager : Singleton<AudioManager> {
         {
             e.DumpLogAndBreak(Environment.StackTrace);
         }
-        // Stores the source's previous volume, which is the value restored when effects are
-        // unmuted.
-        SEVolume = this.audioSource.volume;
-        this.audioSource.volume = volume;
+        // Stores the volume that unmuting restores; while muted the source stays silent.
+        SEVolume = volume;
+        if (!IsMuteSE)
+        {
+            this.audioSource.volume = volume;
+        }
     }
 
 
@@ -560,6 +571,7 @@ public class AudioManager : Singleton<AudioManager> {
 				if (m_SeStockList [i].SubTime (deltaTime)) {
 					AudioManager.instance.playSe2 (m_SeStockList [i].SeName, m_SeStockList[i].Volume);
 					m_SeStockList.RemoveAt (i);
+					i--;
 				}
 			}
 		}

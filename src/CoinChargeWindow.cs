@@ -195,7 +195,7 @@ public class CoinChargeWindow : WindowAttachment
 		float tareaBottom = m_AreaSprite.worldPosition.y - m_AreaSprite.worldSize.y / 2;
 
 		//スクロール距離を求める
-		SCROOL_DIST = Mathf.Abs( tcoinBottom - tareaBottom);
+		SCROOL_DIST = tareaBottom - tcoinBottom;
 		// A range of zero or less makes ScroolCheck return at once, so the list cannot scroll.
 		ScroolOverLimit = SCROOL_DIST;
 
@@ -315,7 +315,7 @@ public class CoinChargeWindow : WindowAttachment
 					m_ScroolCount	= 0;
 					i_ChangeScroolState( eSCROOL_STATE.eRANGE_OVER_RELEASE);
 				}
-				else if( ScroolDistance >= ScroolOverLimit + SCROOL_RUNOFF_OVER_LIMIT ) {
+				else if( ScroolDistance > ScroolOverLimit ) {
 					
 					m_ScroolStep = -Mathf.Abs((ScroolDistance - ScroolOverLimit ) / SCROOL_OVER_RETURN_FRAME);
 					m_ScroolCount	= 0;

@@ -53,8 +53,12 @@ public class FaceBookManager : MonoBehaviour, AdsInterface
 	public void LoadInterstitial()
 	{
 		debugstr += "Load\n";
-		// A new InterstitialAd is created each load; the previous instance is not disposed here.
+		// A new InterstitialAd is created each load; the previous instance is disposed first.
 		m_isEnd = false;
+		if ( interstitialAd != null )
+		{
+			interstitialAd.Dispose();
+		}
 		// インスタンスの生成、プレースメントIDの設定
 		interstitialAd = new InterstitialAd( "YOUR_PLACEMENT_ID" );
 

@@ -52,7 +52,7 @@ public class Global : MonoBehaviour , IBinarySaveAble
             {
                 if (m_GetValue < 0)
                 {
-                    return (RecordTime.Year - 2000).ToString() + "." + RecordTime.Month.ToString("00") + "." + RecordTime.Day.ToString("00") + "_" + InOutName + "_-" + Utility.StringsUtility.ChangeCurrency((long)Mathf.Abs(m_GetValue));
+                    return (RecordTime.Year - 2000).ToString() + "." + RecordTime.Month.ToString("00") + "." + RecordTime.Day.ToString("00") + "_" + InOutName + "_-" + Utility.StringsUtility.ChangeCurrency(Math.Abs(m_GetValue));
                 }
                 else
                 {
@@ -345,6 +345,8 @@ public class Global : MonoBehaviour , IBinarySaveAble
         bw.Write(m_OpenTime.ToBinary());
         bw.Write(m_isGateTouchFlag);
         bw.Write(m_PlayStartDate.ToBinary());
+        bw.Write(isBGMMuteFlg);
+        bw.Write(isSFXMuteFlg);
     }
 
     /// <summary>
@@ -426,6 +428,8 @@ public class Global : MonoBehaviour , IBinarySaveAble
         m_OpenTime = DateTime.FromBinary( i_SafeReadLong( br ) );
         m_isGateTouchFlag = i_SafeReadBool(br);
         m_PlayStartDate = DateTime.FromBinary(i_SafeReadLong(br));
+        isBGMMuteFlg = i_SafeReadBool(br);
+        isSFXMuteFlg = i_SafeReadBool(br);
     }
     #endregion
 

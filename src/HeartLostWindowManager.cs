@@ -174,6 +174,9 @@ public class HeartLostWindowManager : WindowAttachment
 			// ハートが足りないので
 			Global.GetInstance().AddLife( false, 1 );
 
+			// セーブ
+			Global.GetInstance().i_SaveGlobalData();
+
 			m_Sequence = 100;
 
 			break;

@@ -8,7 +8,7 @@ public class IOSBinding
 
     public static string GetBundleVersionName ()
     {
-        if (Application.platform != RuntimePlatform.OSXEditor) {
+        if (Application.platform == RuntimePlatform.IPhonePlayer) {
             return _GetBundleVersionName ();
         } else {
             return string.Empty;

@@ -58,8 +58,8 @@ public class NendAdManager : MonoBehaviour,AdsInterface {
 		m_isEndLoad = false;
 		// 広告を踏んだか
 		m_isSuccess = false;
-		// m_isShown is cleared only by a click event (close, body or info), which is what
-		// isEndShow reports as finished.
+		// m_isShown is cleared by a click event (close, body or info), or by a show event that
+		// reports the ad did not show; isEndShow then reports it finished.
 		m_isShown = true;
 		//　【ネイティブ広告表示】
 		NendUnityPlugin.AD.NendAdInterstitial.Instance.Show();
@@ -261,6 +261,11 @@ public class NendAdManager : MonoBehaviour,AdsInterface {
 	{
 		Debug.Log( "広告の表示イベントを受け取りました。" );
 		m_ShowResult = args.ShowResult.ToString();
+		// An ad that did not show sends no click event, so its show ends here.
+		if( args.ShowResult != NendUnityPlugin.Common.NendAdInterstitialShowResult.AD_SHOW_SUCCESS )
+		{
+			m_isShown = false;
+		}
 		switch( args.ShowResult ) {
 		case NendUnityPlugin.Common.NendAdInterstitialShowResult.AD_SHOW_SUCCESS:
 			ONGUI_Text += "広告の表示に成功しました。\n";

@@ -166,10 +166,10 @@ public class TimeChargeManager : WindowAttachment {
         float bottom_frame_ypos = m_AreaSprite.worldPosition.y - m_AreaSprite.worldSize.y / 2.0f;
 
         // ドンだけスクロールすればいいかの～
-        SCROOL_DIST = Mathf.Abs(bottom_button_ypos - bottom_frame_ypos);
+        SCROOL_DIST = bottom_frame_ypos - bottom_button_ypos;
 
-        // If the last button fits exactly at the frame's bottom, the limit is 0 and ScroolCheck
-        // does nothing.
+        // If the last button fits within the frame, the limit is 0 or less and ScroolCheck does
+        // nothing.
         ScroolOverLimit = SCROOL_DIST;      // スクロール制御動かすよ
 
         m_ScroolLock = true;
@@ -239,10 +239,9 @@ public class TimeChargeManager : WindowAttachment {
                         m_ScroolStep = Mathf.Abs(ScroolDistance / SCROOL_OVER_RETURN_FRAME);
                         m_ScroolCount = 0.0f;
                         i_ChangeScroolState(eSCROOL_STATE.eRANGE_OVER_RELEASE);
-                    } else if (ScroolDistance >= ScroolOverLimit + SCROOL_RUNOFF_OVER_LIMIT) {
-                        // The bottom springback only starts at limit + 10, the most the clamp
-                        // allows; a smaller overshoot goes to fling handling, which clamps it at
-                        // the limit.
+                    } else if (ScroolDistance > ScroolOverLimit) {
+                        // Pulled past the end: returns to the limit in SCROOL_OVER_RETURN_FRAME
+                        // steps, as the springback below zero does.
                         m_ScroolStep = -Mathf.Abs((ScroolDistance - ScroolOverLimit) / SCROOL_OVER_RETURN_FRAME);
                         m_ScroolCount = 0.0f;
                         i_ChangeScroolState(eSCROOL_STATE.eRANGE_OVER_RELEASE);
@@ -315,6 +314,7 @@ public class TimeChargeManager : WindowAttachment {
     }
 
     public void PsReStart() {
+        m_AreaSprite.clipLayer = 9;
         m_Sequence = 0;
     }
 

@@ -129,6 +129,7 @@ public class HongKongPlayTests
         for (int n = 0; n < 4; n++) g.AddChargeItem((Consts.eCHARGE_ITEMs)n, 1 - g.GetChargeItemNum((Consts.eCHARGE_ITEMs)n));
         g.SetOpenStage(1);
         Play.ChooseStage(scene, 1);
+        ShopAndAds.OverflowingArt();
         scene.Tap("m_ChargeItemButton[1]");
         CoinChargeWindow shop = null;
         Assert.True(scene.Until(() => (shop = scene.Find<CoinChargeWindow>()) != null));

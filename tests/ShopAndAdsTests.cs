@@ -18,6 +18,16 @@ static class ShopAndAds
         return scene.CoinShop();
     }
 
+    /// <summary>The shop's art: the packs overflow the list's area, the scroll bar's frame is taller than its handle.</summary>
+    public static void OverflowingArt()
+    {
+        var prefab = ((GameObject)Resources.Load("Component/CoinChargeWindow")).GetComponent<CoinChargeWindow>();
+        OTClippingAreaSprite area = prefab.Get<OTClippingAreaSprite>("m_AreaSprite");
+        area.worldPosition = new Vector2(0f, -1500f);
+        area.worldSize = new Vector2(480f, 800f);
+        prefab.Get<ScroolBar>("m_ScroolBar").Get<OTSprite>("m_ScroolBarFrame").worldSize = new Vector2(20f, 400f);
+    }
+
     public static CoinChargeWindow OpenShop(this GameScene scene)
     {
         scene.Tap("m_CoinChargeButton");
@@ -89,12 +99,7 @@ public class ShopAndAdsTests
     public void TheShopScrollsByDragAndByTheScrollBarsHandle()
     {
         using var scene = new GameScene().PassFirstRun();
-        // The art: the packs overflow the list's area, the scroll bar's frame is taller than its handle.
-        var prefab = ((GameObject)Resources.Load("Component/CoinChargeWindow")).GetComponent<CoinChargeWindow>();
-        OTClippingAreaSprite area = prefab.Get<OTClippingAreaSprite>("m_AreaSprite");
-        area.worldPosition = new Vector2(0f, -1500f);
-        area.worldSize = new Vector2(480f, 800f);
-        prefab.Get<ScroolBar>("m_ScroolBar").Get<OTSprite>("m_ScroolBarFrame").worldSize = new Vector2(20f, 400f);
+        ShopAndAds.OverflowingArt();
         CoinChargeWindow shop = scene.OpenShop();
         OTSprite first = scene.Sprite("m_ChargeButton[0]"), last = scene.Sprite("m_ItemChargeButton[4]");
         float top = first.worldPosition.y, bottom = last.worldPosition.y;
@@ -108,7 +113,7 @@ public class ShopAndAdsTests
         scene.Drag(scene.Sprite("m_ScroolBar").worldPosition, new Vector2(100f, frame.worldPosition.y - 300f));
         scene.Frames(2);
         // Held to the frame's bottom: the list is scrolled to its end, the last pack's bottom at the area's bottom.
-        area = shop.Get<OTClippingAreaSprite>("m_AreaSprite");
+        OTClippingAreaSprite area = shop.Get<OTClippingAreaSprite>("m_AreaSprite");
         Assert.Equal(area.worldPosition.y - area.worldSize.y / 2, last.worldPosition.y - last.worldSize.y / 2, 1f);
         Assert.Equal(frame.worldPosition.y - 180f, scene.Sprite("m_ScroolBar").worldPosition.y, 1f);
         Assert.Equal(0, Global.GetInstance().m_CoinNum);

@@ -384,9 +384,8 @@ namespace COMMON{
         private static readonly object padlock = new object();
 		
         /// <summary>
-        /// Double-checked locking; the field is volatile so another thread never sees an instance
-        /// before the check under the lock. Loading runs inside the lock, so callers wait until
-        /// every table is parsed.
+        /// Double-checked locking; the field is volatile and set only once every table is parsed,
+        /// so another thread never sees a half-loaded instance.
         /// </summary>
         public static CommonPetData getInstance()
         {
@@ -396,8 +395,9 @@ namespace COMMON{
                 {
                     if (uniqueInstance == null)
                     {
-                        uniqueInstance = new CommonPetData();
-                        uniqueInstance.InitializeData();
+                        CommonPetData instance = new CommonPetData();
+                        instance.InitializeData();
+                        uniqueInstance = instance;
                     }
                 }
             }

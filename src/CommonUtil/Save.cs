@@ -46,7 +46,7 @@ namespace CommonUtil
             FileInfo fi = i_FileOpen(fname);
             try
             {
-                using (BinaryWriter bw = new BinaryWriter(fi.OpenWrite(), Encoding.UTF8))
+                using (BinaryWriter bw = new BinaryWriter(fi.Create(), Encoding.UTF8))
                 {
                     i_FileWriteHeader(bw);
                     obj.WriteBinary(bw);
@@ -101,7 +101,7 @@ namespace CommonUtil
             }
         }
 
-        void i_ReadFile(string fname, CommonTypes.ISaveAble obj)
+        void i_ReadFile(string fname, ref CommonTypes.ISaveAble obj)
         {
             FileInfo fi = i_FileOpen(fname);
             try
@@ -286,7 +286,7 @@ namespace CommonUtil
         static void i_WriteFile(string fname, string source)
         {
             FileInfo fi = i_FileOpen(fname);
-            using (StreamWriter out_stream = fi.AppendText())
+            using (StreamWriter out_stream = fi.CreateText())
             {
                 out_stream.WriteLine(source);
             }

@@ -312,12 +312,13 @@ namespace MAIN
 					break;
                     case 5000:
                         mainmanager.i_BGMChange(ConvenienceVliable.GetInstance().GetMapSelectBgmName(), 2f);
-                        // The first-timer flag is not cleared here, unlike in case 5009. The
-                        // reward window therefore also appears on this path until 5009 clears it.
+                        // The first-timer flag is cleared once the reward window opens, as in case
+                        // 5009, so the window is shown once.
                         if (Global.GetInstance().m_firsttimercheck)
                         {
                             m_AllRewardWindow = Singleton<MainResourceManager>.instance.CreateComponent<AllReword>("Component/AllReword");
                             m_Sequence = 5050;
+                            Global.GetInstance().m_firsttimercheck = false;
                             break;
                         }
                         m_MapSelect = Singleton<MainResourceManager>.instance.CreateComponent<MapSelectManager>("Component/MapSelectManager");
@@ -1030,7 +1031,7 @@ namespace MAIN
                                 // taken in case 25, after the countdown, using the same index.
                                 if (Global.GetInstance().m_CoinNum >= COMMON.CommonPetData.getInstance().m_ExtentionTime.m_ValueList[resultnumber]){
 									
-									Singleton<AudioManager>.instance.PlayBgm(ConvenienceVliable.GetInstance().GetPlayingBgmName(), 3f);//BGM
+									mainmanager.i_BGMChange(ConvenienceVliable.GetInstance().GetPlayingBgmName(), 3f);//BGM
 									m_CountObj = Singleton<MainResourceManager>.instance.CreateComponent<CountDownObject>("Component/CountDownObject");
 									m_CountObj.StartCountDown(3);
 									Singleton<AudioManager>.instance.playSe2("SE_countdown");
@@ -1613,7 +1614,7 @@ namespace MAIN
                     if (m_ScreenSaver.TouchCloseButton())
                     {
                         GameObject.DestroyObject(m_ScreenSaver.gameObject);
-                        i_ChageGameMode(eMODE_STATE.eMAINGAME_MODE);
+                        i_ChageGameMode(m_PrevMode);
                     }
                     break;
 
