@@ -233,6 +233,10 @@ public class HongKongPlayTests
         Assert.True(game.isConitnue());
         Assert.Equal("4", scene.Text("m_TheNumberOfChainNumText"));
         scene.Tap("m_FirstButton");             // 制限時間を延ばす
+        OTSprite top = TimeList().Get<List<TimeChargeButton>>("m_ButtonLists")[0].Get<OTSprite>("m_Button");
+        Vector2 at = top.worldPosition;
+        scene.Drag(new Vector2(200f, 0f), new Vector2(200f, 120f));   // the options fit their frame: no scrolling
+        Assert.Equal(at, top.worldPosition);
         TapEntry(TimeList(), 0);                // 30 s for 10 coins: too few, the coin shop
         Assert.True(scene.Until(() => scene.Find<CoinChargeWindow>() != null));
         Play.Opened(scene, scene.Find<CoinChargeWindow>());

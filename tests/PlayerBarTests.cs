@@ -59,6 +59,7 @@ public class PlayerBarTests
             Assert.NotNull(scene.Sprite("m_TitleButton"));
             Assert.NotNull(scene.Sprite("m_ChargeButton"));
             Assert.Null(scene.Find<GameInfoWindowManager>());
+            Global.GetInstance().isBGMMuteFlg = Global.GetInstance().isSFXMuteFlg = true;
             Application.Quit();
             dataPath = scene.DataPath;
         }
@@ -68,6 +69,7 @@ public class PlayerBarTests
             Assert.Null(again.Find<TutoialFirstTimeWindow>());
             Assert.NotNull(again.Sprite("m_TitleButton"));
             Assert.NotNull(again.Sprite("m_MoneyIcon"));
+            Assert.True(Singleton<AudioManager>.instance.isMuteBGM && Singleton<AudioManager>.instance.isMuteSE);
         }
     }
 
@@ -153,6 +155,15 @@ public class PlayerBarTests
         Assert.Equal("12,345", scene.Text("m_FrameTextNum"));
         scene.Tap("m_CloseButton");
         Assert.True(scene.Until(() => scene.Find<CutinScreenSaver>() == null));
+        Assert.Equal(MainManager.eMODE_STATE.eMAINGAME_MODE, scene.Mode());
+
+        scene.OpenShop();                   // over a window, closing the saver returns to the window
+        Assert.True(scene.Until(() => scene.Find<CutinScreenSaver>() != null, 25f));
+        scene.Tap("m_CloseButton");
+        Assert.True(scene.Until(() => scene.Find<CutinScreenSaver>() == null));
+        Assert.Equal(MainManager.eMODE_STATE.eCOIN_CHARGE_ACTION, scene.Mode());
+        scene.Tap("m_BackButton");
+        Assert.True(scene.Until(() => scene.CoinShop() == null));
         Assert.Equal(MainManager.eMODE_STATE.eMAINGAME_MODE, scene.Mode());
     }
 

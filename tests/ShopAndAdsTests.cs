@@ -202,6 +202,8 @@ public class ShopAndAdsTests
         Assert.Equal(0, scene.WatchAd(click: true));   // AdMob
         Assert.Equal(1, Global.GetInstance().m_CoinNum);
         Assert.Equal(new[] { "cd6=右上の広告", "cm1=1", "cd6=右上の広告", "cm2=1" }, ShopAndAds.AdHits());
+        scene.Frames(2);
+        Assert.False(AdsManager.GetInstance().isAdsPrint(AdsManager.ePrintType.ePrintType_Normal));   // a clicked ad holds the next for 60 s
 
         CGoogleAnalytics.Hits.Clear();
         Assert.Equal(1, scene.WatchAd(click: false));  // Audience Network
@@ -211,6 +213,20 @@ public class ShopAndAdsTests
         Assert.NotNull(scene.Find<MapSelectManager>());
         scene.Tap("m_CoinChargeButton");   // the map answers again
         scene.ShopReady();
+    }
+
+    [Fact]
+    public void ALoadedBottomBannerIsReadyAndANendAdThatCouldNotShowHasEnded()
+    {
+        using var scene = MapScene.NewOnMap();
+        Assert.True(scene.Find<AdMobRequestManager>().isUnderAdsBannerVisible());
+
+        NendAdManager nend = scene.Find<NendAdManager>();
+        nend.ShowAdsInterstitial();
+        scene.Frames(1);                    // shown and closed; the next ad is still loading
+        nend.ShowAdsInterstitial();         // the plug-in answers that it could not show
+        scene.Frames(1);
+        Assert.True(nend.isEndShow());
     }
 
     [Fact]

@@ -92,6 +92,25 @@ public class SaveAndDataTests
         Global.GetInstance().i_SaveGlobalData();
         using var file = new BinaryReader(File.OpenRead(Path.Combine(scene.DataPath, "SaveData", "Global.bin")));
         Assert.Equal(Application.version, file.ReadString());
+        Assert.Equal(string.Empty, IOSBinding.GetBundleVersionName());   // no native call off the iPhone
+    }
+
+    class Note : CommonUtil.File.ISerializeAble, CommonUtil.File.IDeserializeAble
+    {
+        public string Text;
+        public string Serialize() { return Text; }
+        public void Deserialize(string source) { Text = source; }
+    }
+
+    [Fact]
+    public void WritingATextFileAgainReplacesIt()
+    {
+        using var scene = new GameScene();
+        CommonUtil.File.WriteFile("note.txt", new Note { Text = "first" });
+        CommonUtil.File.WriteFile("note.txt", new Note { Text = "second" });
+        Note read = new Note();
+        CommonUtil.File.ReadFile("note.txt", read);
+        Assert.Equal("second", read.Text.TrimEnd());
     }
 
     [Fact]
