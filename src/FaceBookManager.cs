@@ -167,7 +167,7 @@ public class FaceBookManager : MonoBehaviour, AdsInterface
 	}
 
 	/// <summary>
-	/// Only the latest instance is disposed.
+	/// Earlier instances were disposed at each load, so only the latest is left.
 	/// </summary>
 	void OnDestroy()
 	{
