@@ -104,7 +104,7 @@ public sealed class SceneManager : MonoBehaviour
         this.m_FadeState = Consts.eFadeState.eNone;
         // Order must match Consts.eFadeState values: none, in, out, finish, then the in-out state,
         // which reuses FadeIn and switches to FadeOut when alpha reaches 1.
-        SceneManager.FadeAction[] array = new SceneManager.FadeAction[]
+        SceneManager.FadeAction[] actions = new SceneManager.FadeAction[]
         {
             new SceneManager.FadeAction(this.FadeNone),
             new SceneManager.FadeAction(this.FadeIn),
@@ -112,12 +112,12 @@ public sealed class SceneManager : MonoBehaviour
             new SceneManager.FadeAction(this.FadeFinish),
             new SceneManager.FadeAction(this.FadeIn)
         };
-        this.m_FadeActions = new SceneManager.FadeAction[array.Length];
-        for (int i = 0; i < array.Length; i++)
+        this.m_FadeActions = new SceneManager.FadeAction[actions.Length];
+        for (int i = 0; i < actions.Length; i++)
         {
-            this.m_FadeActions[i] = array[i];
+            this.m_FadeActions[i] = actions[i];
         }
-        this.m_FadeSpd = 0.05f;
+        this.m_FadeSpd = FADE_SPD;
         this.m_FadeColor = new Color(0f, 0f, 0f, 0f);
         this.m_FadeTexture = new Texture2D(1, 1);
         UnityEngine.Object.DontDestroyOnLoad(this);
@@ -157,7 +157,7 @@ public sealed class SceneManager : MonoBehaviour
     private void FadeIn()
     {
         // Lowest GUI depth draws this overlay above all other IMGUI content.
-        GUI.depth = -2147483648;
+        GUI.depth = int.MinValue;
         // With the default speed 0.05 and a 62.5 fps frame, alpha rises 0.05 per frame, so a full
         // fade takes about 20 frames.
         this.m_FadeAlpha += this.m_FadeSpd * this.m_DeltaFrame60;
@@ -184,7 +184,7 @@ public sealed class SceneManager : MonoBehaviour
 
     private void FadeOut()
     {
-        GUI.depth = -2147483648;
+        GUI.depth = int.MinValue;
         this.m_FadeAlpha -= this.m_FadeSpd * this.m_DeltaFrame60;
         if (this.m_FadeAlpha <= 0f)
         {
@@ -202,13 +202,13 @@ public sealed class SceneManager : MonoBehaviour
     /// </summary>
     private void FadeFinish()
     {
-        GUI.depth = -2147483648;
+        GUI.depth = int.MinValue;
         GUI.DrawTexture(new Rect(this.CalcPosX(0f), this.CalcPosY(0f), this.CalcSizeX(this.m_Width), this.CalcSizeY(this.m_Height)), this.m_FadeTexture);
     }
 
     public void StartFadeIn()
     {
-        this.m_FadeSpd = 0.05f;
+        this.m_FadeSpd = FADE_SPD;
         this.m_FadeAlpha = 0f;
         this.m_FadeColor = new Color(0f, 0f, 0f, 0f);
         this.m_FadeTexture.SetPixel(0, 0, new Color(this.m_FadeColor.r, this.m_FadeColor.g, this.m_FadeColor.b, this.m_FadeAlpha));
@@ -238,7 +238,7 @@ public sealed class SceneManager : MonoBehaviour
 
     public void StartFadeOut()
     {
-        this.m_FadeSpd = 0.05f;
+        this.m_FadeSpd = FADE_SPD;
         this.m_FadeAlpha = 1f;
         this.m_FadeColor = new Color(0f, 0f, 0f, 0f);
         this.m_FadeTexture.SetPixel(0, 0, new Color(this.m_FadeColor.r, this.m_FadeColor.g, this.m_FadeColor.b, this.m_FadeAlpha));
@@ -281,7 +281,7 @@ public sealed class SceneManager : MonoBehaviour
     /// </summary>
     public void ClearFade()
     {
-        this.m_FadeSpd = 0.05f;
+        this.m_FadeSpd = FADE_SPD;
         this.m_FadeState = Consts.eFadeState.eNone;
     }
 
@@ -315,13 +315,11 @@ public sealed class SceneManager : MonoBehaviour
     {
         if (orientation == ScreenOrientation.LandscapeLeft || orientation == ScreenOrientation.LandscapeRight)
         {
-            Rect cameraRect = this.calcAspect(800f, 480f);
-            camera.rect = cameraRect;
+            camera.rect = this.calcAspect(800f, 480f);
         }
         else if (orientation == ScreenOrientation.Portrait || orientation == ScreenOrientation.PortraitUpsideDown)
         {
-            Rect cameraRect = this.calcAspect(480f, 800f);
-            camera.rect = cameraRect;
+            camera.rect = this.calcAspect(480f, 800f);
         }
         // The orientation is applied before autorotation is re-enabled so the device starts in the
         // requested direction.
@@ -365,8 +363,7 @@ public sealed class SceneManager : MonoBehaviour
 
     public void SetCameraRect(Camera camera, float width, float height)
     {
-        Rect cameraRect = this.calcAspect(width, height);
-        camera.rect = cameraRect;
+        camera.rect = this.calcAspect(width, height);
     }
 
     /// <summary>
@@ -377,32 +374,32 @@ public sealed class SceneManager : MonoBehaviour
     /// </summary>
     public Rect calcAspect(float width, float height)
     {
-        float num = width / height;
-        float value = (float)Screen.width / (float)Screen.height;
-        float num2 = value / num;
+        float designAspect = width / height;
+        float screenAspect = (float)Screen.width / (float)Screen.height;
+        float ratio = screenAspect / designAspect;
         Rect result = new Rect(0f, 0f, 1f, 1f);
         // Screen narrower than the design: full width, bars above and below.
-        if (1f > num2)
+        if (1f > ratio)
         {
             result.x = 0f;
-            result.y = (1f - num2) / 2f;
+            result.y = (1f - ratio) / 2f;
             result.width = 1f;
-            result.height = num2;
+            result.height = ratio;
         }
         else
         {
             // Screen wider than the design: full height, bars left and right.
-            float num3 = 1f / num2;
-            result.x = (1f - num3) / 2f;
+            float viewWidth = 1f / ratio;
+            result.x = (1f - viewWidth) / 2f;
             result.y = 0f;
-            result.width = num3;
+            result.width = viewWidth;
             result.height = 1f;
         }
         this.m_Width = width;
         this.m_Height = height;
         this.m_ScreenRect = result;
-        this.m_ScreenLeftTop = new Vector2(this.m_ScreenRect.x * (float)Screen.width, this.m_ScreenRect.y * (float)Screen.height);
-        this.m_ScreenSize = new Vector2(this.m_ScreenRect.width * (float)Screen.width, this.m_ScreenRect.height * (float)Screen.height);
+        this.m_ScreenLeftTop = new Vector2(this.m_ScreenRect.x * Screen.width, this.m_ScreenRect.y * Screen.height);
+        this.m_ScreenSize = new Vector2(this.m_ScreenRect.width * Screen.width, this.m_ScreenRect.height * Screen.height);
         return result;
     }
 
@@ -418,8 +415,8 @@ public sealed class SceneManager : MonoBehaviour
     /// </summary>
     public int CalcWaitFrame(int targetFrame)
     {
-        float num = (float)targetFrame * 1000f / 60f;
-        float d = this.LoadingTime - num;
+        float targetTime = targetFrame * 1000f / 60f;
+        float d = this.LoadingTime - targetTime;
         int result = 0;
         if (d < 0f)
         {
@@ -442,9 +439,9 @@ public sealed class SceneManager : MonoBehaviour
 
     public GUIStyle GetWindowStyle(int fontSize, TextAnchor anchor, Color32 color)
     {
-        GUIStyle gUIStyle = this.i_CloneStyle(GUI.skin.window, fontSize, anchor, FontStyle.Normal, color);
-        gUIStyle.border = new RectOffset(0, 0, 0, 0);
-        return gUIStyle;
+        GUIStyle style = this.i_CloneStyle(GUI.skin.window, fontSize, anchor, FontStyle.Normal, color);
+        style.border = new RectOffset(0, 0, 0, 0);
+        return style;
     }
 
     public GUIStyle GetButtonStyle(int fontSize, TextAnchor anchor)
@@ -580,7 +577,7 @@ public sealed class SceneManager : MonoBehaviour
                 textColor = color
             },
             fontStyle = fontstyle,
-            fontSize = (int)this.CalcSizeY((float)fontSize),
+            fontSize = (int)this.CalcSizeY(fontSize),
             alignment = anchor
         };
     }
@@ -629,9 +626,9 @@ public sealed class SceneManager : MonoBehaviour
     /// </summary>
     public float CalcScreenMaxHeightRate()
     {
-        float num = 0.6f;
-        float num2 = (float)Screen.width / (float)Screen.height;
-        return num / num2;
+        float designAspect = 0.6f;
+        float screenAspect = (float)Screen.width / (float)Screen.height;
+        return designAspect / screenAspect;
     }
 
     public bool GetReturnPuzzleEnable()
@@ -645,7 +642,7 @@ public sealed class SceneManager : MonoBehaviour
     /// </summary>
     public float GetAdsSizeRate_X()
     {
-        return Mathf.Clamp((float)Screen.width / 720f * this.X_Ci, 1f, 2f);
+        return Mathf.Clamp(Screen.width / 720f * this.X_Ci, 1f, 2f);
     }
 
     /// <summary>
@@ -653,6 +650,6 @@ public sealed class SceneManager : MonoBehaviour
     /// </summary>
     public float GetAdsSizeRate_Y()
     {
-        return Mathf.Clamp((float)Screen.height / 1280f * this.Y_Ci, 1f, 2f);
+        return Mathf.Clamp(Screen.height / 1280f * this.Y_Ci, 1f, 2f);
     }
 }
