@@ -40,7 +40,7 @@ public class CheatChecker : MonoBehaviour {
 		{	eCommand[] checkCom = {eCommand.ePASSBOOK, eCommand.ePASSBOOK, eCommand.ePASSBOOK, eCommand.ePASSBOOK, eCommand.ePASSBOOK,
 			eCommand.eSHOP, eCommand.eSHOP,
 			eCommand.ePASSBOOK, eCommand.ePASSBOOK, eCommand.eSHOP};
-			if ( i_Roy(checkCom) )
+			if ( i_ContainsCommandSequence(checkCom) )
 			{	Global.GetInstance().AddCoin( false, 100);
 				m_CommandStockList.Clear();
 			}
@@ -49,7 +49,7 @@ public class CheatChecker : MonoBehaviour {
 		{	eCommand[] checkCom = {eCommand.ePASSBOOK, eCommand.ePASSBOOK, eCommand.ePASSBOOK, eCommand.ePASSBOOK, eCommand.ePASSBOOK,
 			eCommand.eSHOP, eCommand.eSHOP, eCommand.eSHOP,
 			eCommand.ePASSBOOK, eCommand.ePASSBOOK, eCommand.eSHOP};
-			if ( i_Roy(checkCom) )
+			if ( i_ContainsCommandSequence(checkCom) )
 			{	Global.GetInstance().CheatAllStageClear();
 				Debug.Log( "CheatB" );
 				m_CommandStockList.Clear();
@@ -61,24 +61,24 @@ public class CheatChecker : MonoBehaviour {
 
 
 	/// <summary>
-	/// True when m_check occurs as an unbroken run anywhere in the history. A run cut off by the
+	/// True when checkCom occurs as an unbroken run anywhere in the history. A run cut off by the
 	/// end of the history does not match.
 	/// </summary>
-	bool i_Roy( eCommand[] m_check )
+	bool i_ContainsCommandSequence( eCommand[] checkCom )
 	{
-		if ( m_check.Length <= 0 ) return false;
-		Boolean anCheck = false;
+		if ( checkCom.Length <= 0 ) return false;
+		Boolean isFound = false;
 
 		for( int i=0; i<m_CommandStockList.Count; i++ )
-		{	if ( m_check[0] == m_CommandStockList[i])
-			{	Boolean isRex = true;	for(int j=1; j<m_check.Length; j++)
-				{	if ( i+j >= m_CommandStockList.Count ){ isRex = false; break; }
-					if ( m_CommandStockList[i+j] != m_check[j]){ isRex = false; break; }
+		{	if ( checkCom[0] == m_CommandStockList[i])
+			{	Boolean isMatch = true;	for(int j=1; j<checkCom.Length; j++)
+				{	if ( i+j >= m_CommandStockList.Count ){ isMatch = false; break; }
+					if ( m_CommandStockList[i+j] != checkCom[j]){ isMatch = false; break; }
 				}
-				if ( isRex ){ anCheck = true; break; }
+				if ( isMatch ){ isFound = true; break; }
 			}
 		}
-		return anCheck;
+		return isFound;
 	}
 
 }

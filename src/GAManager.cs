@@ -48,34 +48,34 @@ public class GAManager : MonoBehaviour {
     /// Coroutines are started by method-name string and found by name at runtime. Renaming one of
     /// the methods below silently stops its post.
     /// </summary>
-    public void PostMessage( ePostMessageType ePostType, string solidname = "" ) {
+    public void PostMessage( ePostMessageType ePostType, string text = "" ) {
         switch ( ePostType ) {
             case ePostMessageType.ePOST_FAIL_STAGE_INFO:
-                StartCoroutine( "FailSituPost", solidname );
+                StartCoroutine( "FailSituPost", text );
                 break;
 
             case ePostMessageType.ePOST_CHARGE_INFO:
-                StartCoroutine( "ChargeInfoPost", solidname );
+                StartCoroutine( "ChargeInfoPost", text );
                 break;
 
             case ePostMessageType.ePOST_ADS_VIEW_COUNT:
-                StartCoroutine( "AdsViewPost", solidname );
+                StartCoroutine( "AdsViewPost", text );
                 break;
 
             case ePostMessageType.ePOST_ADS_PUSH_COUNT:
-                StartCoroutine( "AdsPushPost", solidname );
+                StartCoroutine( "AdsPushPost", text );
                 break;
 
             case ePostMessageType.ePOST_STAGE_TRY_COUNT:
-                StartCoroutine( "TryStagePost", solidname );
+                StartCoroutine( "TryStagePost", text );
                 break;
 
             case ePostMessageType.ePOST_SUCCESS_COUNT:
-                StartCoroutine( "SuccessStagePost", solidname );
+                StartCoroutine( "SuccessStagePost", text );
                 break;
 
             case ePostMessageType.ePOST_FAIL_COUNT:
-                StartCoroutine( "FailStagePost", solidname );
+                StartCoroutine( "FailStagePost", text );
                 break;
         }
     }

@@ -645,8 +645,6 @@ namespace MAIN
             public int m_NowPlayingStageNumber = -10;
 
             public void Enter(){
-				MainManager mainmanager = MainManager.m_Instance;
-
 				m_Sequence = 0;
 			}
 
@@ -1391,25 +1389,23 @@ namespace MAIN
 			// The wall camera takes its horizontal extent from the full screen but its vertical
 			// extent from the letterboxed main camera. The height is clamped into the 0 to 1
 			// viewport range.
-			Rect enableRect = new Rect( baseRect.x , m_MainCamera.rect.y , baseRect.width , Mathf.Clamp( m_MainCamera.rect.height , 0.0f , 1.0f) );
-			m_WallCamera.rect = enableRect;
+			m_WallCamera.rect = new Rect( baseRect.x , m_MainCamera.rect.y , baseRect.width , Mathf.Clamp( m_MainCamera.rect.height , 0.0f , 1.0f) );
 
             i_InitializeAudio();
 
             //GlobalArea初期化
             Global.GetInstance().Initialize();
 
-            IState[] test =  new IState[]
+            IState[] states =  new IState[]
                 {
                       new StateTitle(),      //オプションはタイトルステートで実装
                       new StateMiniGameAllCtrl(),
                 };
                 // The array is indexed by (int)eGameState. Its slots must stay in enum order:
-                // eTitle at 0 and eMainGame at 1. eMax is not a real state, so two slots are
-                // enough.
-                State = new  IState[2];
-                for( int i = 0; i < test.Length; i ++){
-                State[i] = test[i];
+                // eTitle at 0 and eMainGame at 1. eMax is not a real state: it is their count.
+                State = new  IState[(int)eGameState.eMax];
+                for( int i = 0; i < states.Length; i ++){
+                State[i] = states[i];
                 }
 
                 // Enter is called directly here rather than through i_ChangeState, because there
@@ -1687,17 +1683,17 @@ namespace MAIN
         {
             // Reads the main-game state's fields while the title is active. The values survive
             // because state objects are never recreated.
-            StateMiniGameAllCtrl title = (StateMiniGameAllCtrl)State[(int)eGameState.eMainGame];
-            return title.m_isNoUseHeart;
+            StateMiniGameAllCtrl mainGame = (StateMiniGameAllCtrl)State[(int)eGameState.eMainGame];
+            return mainGame.m_isNoUseHeart;
 
         }
 
         public int i_GetPrevPlayStageNumber()
         {
-            StateMiniGameAllCtrl title = (StateMiniGameAllCtrl)State[(int)eGameState.eMainGame];
+            StateMiniGameAllCtrl mainGame = (StateMiniGameAllCtrl)State[(int)eGameState.eMainGame];
             // Starts at -10 until a stage is first played. -10 + 1 never equals a valid stage
             // index, so no free play can match before that.
-            return title.m_NowPlayingStageNumber;
+            return mainGame.m_NowPlayingStageNumber;
         }
 
         public void i_ADSModeShift()
