@@ -373,10 +373,10 @@ public class AudioManager : Singleton<AudioManager> {
 
         public void FinalizeList()
         {
-            List<string> key= new List<string>(m_BGMs.Keys);
-            for (int i = 0; i < key.Count;i++)
+            List<string> keys= new List<string>(m_BGMs.Keys);
+            for (int i = 0; i < keys.Count;i++)
             {
-                m_BGMs[key[i]].FinalizeBgm();
+                m_BGMs[keys[i]].FinalizeBgm();
             }
             m_BGMs.Clear();
             m_CurrentBGMName = string.Empty;

@@ -82,14 +82,14 @@ public class Global : MonoBehaviour , IBinarySaveAble
         /// <returns></returns>
         public string ReturnTrueText(int num)
         {
-            long _temp = 0;
+            long balance = 0;
 
             for (int c = 0; c <= num; c++)
             {
-                _temp += m_list[c].m_GetValue;
+                balance += m_list[c].m_GetValue;
             }
 
-            return m_list[num].ReturnText() + "_" + Utility.StringsUtility.ChangeCurrency(_temp);
+            return m_list[num].ReturnText() + "_" + Utility.StringsUtility.ChangeCurrency(balance);
         }
     }
 
@@ -268,8 +268,7 @@ public class Global : MonoBehaviour , IBinarySaveAble
     /// </summary>
     public void FirstGameInit()
     {
-        System.Guid guid = System.Guid.NewGuid();
-        UniqueID = guid.ToString("N");
+        UniqueID = System.Guid.NewGuid().ToString("N");
 
         m_isFirstStartApp = true;
 
@@ -506,8 +505,8 @@ public class Global : MonoBehaviour , IBinarySaveAble
         if (_HeartNum >= CommonPetData.getInstance().m_Config.START_HEART_NUM) {
             dataText = "FULL";
         } else {
-            TimeSpan a = m_HeartTime - DateTime.Now;
-            dataText = a.Hours.ToString("00") + ":" + a.Minutes.ToString("00") + ":" + a.Seconds.ToString("00");
+            TimeSpan remaining = m_HeartTime - DateTime.Now;
+            dataText = remaining.Hours.ToString("00") + ":" + remaining.Minutes.ToString("00") + ":" + remaining.Seconds.ToString("00");
         }
         return dataText;
     }
@@ -530,24 +529,24 @@ public class Global : MonoBehaviour , IBinarySaveAble
     /// empty list 498 is the highest index reachable. A larger or negative number throws at the
     /// return.
     /// </summary>
-    public bool CheckOpenStage(int m_StageNumber)
+    public bool CheckOpenStage(int stageNumber)
     {
         int c = 0; // エラーが起きたらフリーズするのでもし、起きたら数字を増やして止まらないように
 
         while (true) {
             c++;
             if (c >= 500) {
-                Debug.Log("さすがに大杉っしょ" + m_StageNumber + "," + m_StageOpen.Count);
+                Debug.Log("さすがに大杉っしょ" + stageNumber + "," + m_StageOpen.Count);
                 break;
             }
-            if (m_StageNumber + 1 > m_StageOpen.Count) {
+            if (stageNumber + 1 > m_StageOpen.Count) {
                 m_StageOpen.Add(false);
             } else {
                 break;
             }
         }
 
-        return m_StageOpen[m_StageNumber];
+        return m_StageOpen[stageNumber];
     }
 
     public void SetOpenStage(int StageNumber)
@@ -656,16 +655,16 @@ public class Global : MonoBehaviour , IBinarySaveAble
 
     public string GetStageTimerText()
     {
-        string _itemTimeText = string.Empty;
-        TimeSpan a = GetInstance().m_OpenTime - DateTime.Now;
-        _itemTimeText += a.Hours.ToString("00") + ":" + (a.Minutes % 60).ToString("00") + ":" + (a.Seconds % 60).ToString("00");
+        string timerText = string.Empty;
+        TimeSpan remaining = GetInstance().m_OpenTime - DateTime.Now;
+        timerText += remaining.Hours.ToString("00") + ":" + (remaining.Minutes % 60).ToString("00") + ":" + (remaining.Seconds % 60).ToString("00");
         // Returns "00:00" once the deadline has passed; otherwise HH:MM:SS, using the hours
         // component only.
-        if (a.TotalSeconds < 0)
+        if (remaining.TotalSeconds < 0)
         {
             return "00:00";
         }
-        return _itemTimeText;
+        return timerText;
     }
 
     private void i_TimerUpdate()

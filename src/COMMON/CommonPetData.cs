@@ -167,13 +167,13 @@ namespace COMMON{
 			/// m_StageGroopList {3,4,2}, stages 0-2 give 0, 3-6 give 1 and 7-8 give 2. A stage past
 			/// the last group falls back to 0.
 			/// </summary>
-			public int GetStageGroop(int m_stageNum)
+			public int GetStageGroop(int stageNum)
 			{
 				int retStageGroop = 0;
 				int sentakuPageNum = 0;
 				for(int i = 0; i < m_StageGroopList.Count; ++i){
 					sentakuPageNum += m_StageGroopList[i];
-					if(m_stageNum <= sentakuPageNum-1){
+					if(stageNum <= sentakuPageNum-1){
 						retStageGroop = i;
 						break;
 					}
@@ -253,38 +253,38 @@ namespace COMMON{
 				// The order of this list is the order of the tile lines in the file, each Order
 				// line followed by its Number line; reordering these Adds reassigns the data to
 				// different fields.
-				List<List<int>> OrderAndNumA_F = new List<List<int>>();
-				OrderAndNumA_F.Add (m_HaipaiOrderA);
-				OrderAndNumA_F.Add (m_HaipaiNumberA);
-				OrderAndNumA_F.Add (m_HaipaiOrderB);
-				OrderAndNumA_F.Add (m_HaipaiNumberB);
-				OrderAndNumA_F.Add (m_HaipaiOrderC);
-				OrderAndNumA_F.Add (m_HaipaiNumberC);
-				OrderAndNumA_F.Add (m_HaipaiOrderD);
-				OrderAndNumA_F.Add (m_HaipaiNumberD);
-				OrderAndNumA_F.Add (m_HaipaiOrderE);
-				OrderAndNumA_F.Add (m_HaipaiNumberE);
-				OrderAndNumA_F.Add (m_HaipaiOrderF);
-				OrderAndNumA_F.Add (m_HaipaiNumberF);
-				OrderAndNumA_F.Add (m_HaipaiOrderWind);
-				OrderAndNumA_F.Add (m_HaipaiNumberWind);
-				OrderAndNumA_F.Add (m_HaipaiOrderWindSub);
-				OrderAndNumA_F.Add (m_HaipaiNumberWindSub);
-				OrderAndNumA_F.Add (m_HaipaiOrderSangen);
-				OrderAndNumA_F.Add (m_HaipaiNumberSangen);
-				OrderAndNumA_F.Add (m_HaipaiOrderSangenSub);
-				OrderAndNumA_F.Add (m_HaipaiNumberSangenSub);
-				OrderAndNumA_F.Add (m_HaipaiOrderSeazon);
-				OrderAndNumA_F.Add (m_HaipaiNumberSeazon);
-				OrderAndNumA_F.Add (m_HaipaiOrderSeazonSub);
-				OrderAndNumA_F.Add (m_HaipaiNumberSeazonSub);
-				OrderAndNumA_F.Add (m_HaipaiOrderFlower);
-				OrderAndNumA_F.Add (m_HaipaiNumberFlower);
-				OrderAndNumA_F.Add (m_HaipaiOrderFlowerSub);
-				OrderAndNumA_F.Add (m_HaipaiNumberFlowerSub);
-				for(int i = 0; i < OrderAndNumA_F.Count; ++i){
+				List<List<int>> orderAndNumLists = new List<List<int>>();
+				orderAndNumLists.Add (m_HaipaiOrderA);
+				orderAndNumLists.Add (m_HaipaiNumberA);
+				orderAndNumLists.Add (m_HaipaiOrderB);
+				orderAndNumLists.Add (m_HaipaiNumberB);
+				orderAndNumLists.Add (m_HaipaiOrderC);
+				orderAndNumLists.Add (m_HaipaiNumberC);
+				orderAndNumLists.Add (m_HaipaiOrderD);
+				orderAndNumLists.Add (m_HaipaiNumberD);
+				orderAndNumLists.Add (m_HaipaiOrderE);
+				orderAndNumLists.Add (m_HaipaiNumberE);
+				orderAndNumLists.Add (m_HaipaiOrderF);
+				orderAndNumLists.Add (m_HaipaiNumberF);
+				orderAndNumLists.Add (m_HaipaiOrderWind);
+				orderAndNumLists.Add (m_HaipaiNumberWind);
+				orderAndNumLists.Add (m_HaipaiOrderWindSub);
+				orderAndNumLists.Add (m_HaipaiNumberWindSub);
+				orderAndNumLists.Add (m_HaipaiOrderSangen);
+				orderAndNumLists.Add (m_HaipaiNumberSangen);
+				orderAndNumLists.Add (m_HaipaiOrderSangenSub);
+				orderAndNumLists.Add (m_HaipaiNumberSangenSub);
+				orderAndNumLists.Add (m_HaipaiOrderSeazon);
+				orderAndNumLists.Add (m_HaipaiNumberSeazon);
+				orderAndNumLists.Add (m_HaipaiOrderSeazonSub);
+				orderAndNumLists.Add (m_HaipaiNumberSeazonSub);
+				orderAndNumLists.Add (m_HaipaiOrderFlower);
+				orderAndNumLists.Add (m_HaipaiNumberFlower);
+				orderAndNumLists.Add (m_HaipaiOrderFlowerSub);
+				orderAndNumLists.Add (m_HaipaiNumberFlowerSub);
+				for(int i = 0; i < orderAndNumLists.Count; ++i){
 					for(int j = 0; j < StageNum; ++j){
-						OrderAndNumA_F[i].Add (accesser.ReadColumnInt32());
+						orderAndNumLists[i].Add (accesser.ReadColumnInt32());
 					}
 					// Moves on after each tile line, so after the last one the accessor points one
 					// line past the table.

@@ -25,13 +25,13 @@ namespace CommonTypes
         /// </summary>
         public APK_VERSION(string strVersion)
         {
-            string[] array = strVersion.Split(new char[]
+            string[] parts = strVersion.Split(new char[]
             {
                 '.'
             });
-            this._Major = byte.Parse(array[0]);
-            this._Minor = byte.Parse(array[1]);
-            this._Micro = byte.Parse(array[2]);
+            this._Major = byte.Parse(parts[0]);
+            this._Minor = byte.Parse(parts[1]);
+            this._Micro = byte.Parse(parts[2]);
         }
 
         public byte Major

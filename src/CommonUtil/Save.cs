@@ -27,8 +27,7 @@ namespace CommonUtil
 
         void i_FileWriteHeader(BinaryWriter bw)
         {
-            string _AppVersion = NativePlugin.GetInstance().GetVersionName();
-            bw.Write(_AppVersion);
+            bw.Write(NativePlugin.GetInstance().GetVersionName());
         }
 
         CommonTypes.FileHeader i_FileReadHeader(BinaryReader br)
@@ -261,15 +260,13 @@ namespace CommonUtil
 
         public static void ReadFile(string fname, IDeserializeAble loadObj)
         {
-            string fileData = i_ReadFile(fname);
-            loadObj.Deserialize(fileData);
+            loadObj.Deserialize(i_ReadFile(fname));
         }
 
 
         public static void WriteFile(string fname, ISerializeAble saveObj)
         {
-            string fileData = saveObj.Serialize();
-            i_WriteFile(fname, fileData);
+            i_WriteFile(fname, saveObj.Serialize());
         }
 
 

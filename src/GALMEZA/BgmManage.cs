@@ -200,8 +200,7 @@ namespace GALMEZA
 				if (Count >= bgmPlayer.fadeInTime) {
 					// Once Count passes the fade time, the volume is set exactly to the target,
 					// because the linear step may have overshot it.
-					float v = AudioManager.instance.bgmVolume * 1.0f;
-					bgmPlayer.source.volume = v;
+					bgmPlayer.source.volume = AudioManager.instance.bgmVolume;
 					bgmPlayer.state = new Playing (bgmPlayer);
 				}
 			}
