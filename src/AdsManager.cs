@@ -123,7 +123,7 @@ public class AdsManager : MonoBehaviour
 
 		// One last-shown time per network, set two years back so the 60 second gap in
 		// isAdsSpaceTypeOK already counts as passed on the first check.
-		for ( int i = 0; i < 3; i++ )
+		for ( int i = 0; i < (int)eADS_INDEX.eMax; i++ )
 		{
 			m_AdsSpaceTimeCheck.Add( TimeManager.GetInstance().m_Time.AddYears( -2 ) );
 		}
@@ -218,7 +218,7 @@ public class AdsManager : MonoBehaviour
 			{
 				// Per runs from 0 toward 1, so the text climbs "+ 0" to "+ 9"; the returned string
 				// is not stored.
-				i_CoinGetAstring( (float)m_ProductCount / (float)COIN_GET_ACTION_COUNT );
+				i_CoinGetAstring( m_ProductCount / COIN_GET_ACTION_COUNT );
 			}
 			break;
 		case eAdsState.eAdsGetCoinActionWait:
@@ -599,9 +599,7 @@ public class AdsManager : MonoBehaviour
 	/// <returns></returns>
 	private static string i_CoinGetAstring( float Per )
 	{
-		string coinstring = string.Empty;
-		coinstring = "+ " + ( (int)( 10 * Per ) );
-		return coinstring;
+		return "+ " + ( (int)( 10 * Per ) );
 	}
 
 	/// <summary>

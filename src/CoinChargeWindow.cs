@@ -281,8 +281,7 @@ public class CoinChargeWindow : WindowAttachment
 		//タイトルをつかんでスクロールさせる
 		case eSCROOL_STATE.eTIT_CATCH:
 
-			Vector2	touchTitPos = OT.view.mouseWorldPosition;
-			float	titslidePos = m_ScroolBar.SetTitScroolPosition( touchTitPos );
+			float	titslidePos = m_ScroolBar.SetTitScroolPosition( OT.view.mouseWorldPosition );
 
 			// The bar handle gives a 0 to 1 rate, which maps straight onto the full scroll range.
 			ScroolDistance = ScroolOverLimit * titslidePos;
@@ -299,8 +298,7 @@ public class CoinChargeWindow : WindowAttachment
 		case eSCROOL_STATE.ePUSHING:
 			if( Input.GetMouseButtonDown( 0 ) ) {
 
-				Vector2	tPos = OT.view.mouseWorldPosition;
-				m_TouchSpot = tPos;	//タッチしている位置
+				m_TouchSpot = OT.view.mouseWorldPosition;	//タッチしている位置
 				return;
 			}
 			else if( Input.GetMouseButtonUp( 0 ) ) {
@@ -325,10 +323,9 @@ public class CoinChargeWindow : WindowAttachment
 				else {
 					//上下に何もしていない
 					Vector2 tPos = OT.view.mouseWorldPosition;
-					float tMove = (tPos.y - m_TouchSpot.y);
 
 					// The last frame's finger movement becomes the starting speed of the slide.
-					m_ScroolStep = tMove;
+					m_ScroolStep = tPos.y - m_TouchSpot.y;
 					i_ChangeScroolState( eSCROOL_STATE.eRELEASE );
 				}
 			}
@@ -396,8 +393,7 @@ public class CoinChargeWindow : WindowAttachment
 
 			//スクロール中に指を押さえたら操作を受け付ける
 			if( Input.GetMouseButtonDown(0) == true) {
-				Vector2 tPos = OT.view.mouseWorldPosition;
-				m_TouchSpot = tPos;
+				m_TouchSpot = OT.view.mouseWorldPosition;
 				i_ChangeScroolState( eSCROOL_STATE.ePUSHING );
 			}
 
@@ -417,8 +413,7 @@ public class CoinChargeWindow : WindowAttachment
 
 			//スクロール中に指を押さえたら操作を受け付ける
 			if(Input.GetMouseButtonDown(0) == true) {
-				Vector2 tPos = OT.view.mouseWorldPosition;
-				m_TouchSpot = tPos;
+				m_TouchSpot = OT.view.mouseWorldPosition;
 				i_ChangeScroolState( eSCROOL_STATE.ePUSHING );
 			}
 			break;

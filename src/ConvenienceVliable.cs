@@ -121,17 +121,17 @@ public class ConvenienceVliable : MonoBehaviour {
 	/// A retry of the same stage counts as a reset; choosing another stage closes and posts the
 	/// open record.
 	/// </summary>
-	public void PlusResetCountAndSendCheck(int m_PlayPlanStageNum)
+	public void PlusResetCountAndSendCheck(int playPlanStageNum)
 	{
 		if(m_isFailSituAnalytics)
 		{
-			if(m_PlayPlanStageNum == m_StageNumber)
+			if(playPlanStageNum == m_StageNumber)
 			{
 				++m_ResetCount;
 			}
 			else 
 			{
-				i_SendFailInfomation("Stage"+ (m_PlayPlanStageNum+1).ToString () + "へ移った",0);
+				i_SendFailInfomation("Stage"+ (playPlanStageNum+1).ToString () + "へ移った",0);
 			}
 		}
 	}

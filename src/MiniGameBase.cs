@@ -20,7 +20,7 @@ public class MiniGameBase : MonoBehaviour
         /// </summary>
         private int[] HighScore;///ハイスコア
         private int[] m_PlayCount;///プレイした件数
-        private int isSpecialHighScore;
+        private int m_SpecialHighScore;
         private System.DateTime m_HighScoreResetTime;
 
         /// <summary>
@@ -44,7 +44,7 @@ public class MiniGameBase : MonoBehaviour
         }
         public int GetSpecialScore()
         {
-            return isSpecialHighScore;
+            return m_SpecialHighScore;
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ public class MiniGameBase : MonoBehaviour
         /// </summary>
         public void RewriteSpecialScore(int Score)
         {
-            isSpecialHighScore = Score;
+            m_SpecialHighScore = Score;
             i_SaveHighScoreData();
         }
 
@@ -104,7 +104,7 @@ public class MiniGameBase : MonoBehaviour
                 {
                     HighScore[i] = 0;
                 }
-                isSpecialHighScore = 0;
+                m_SpecialHighScore = 0;
                 // The new reset time is not saved here; it is written on the next save, such as
                 // RewriteHighScore or RewriteSpecialScore.
                 m_HighScoreResetTime = new System.DateTime(currentTime.Year, currentTime.Month, currentTime.Day, 0, 0, 0);
@@ -136,7 +136,7 @@ public class MiniGameBase : MonoBehaviour
             {
                 m_PlayCount[j] = 0;
             }
-            isSpecialHighScore = 0;
+            m_SpecialHighScore = 0;
 
             System.DateTime currentTime = TimeManager.GetInstance().m_Time;
             m_HighScoreResetTime = new System.DateTime(currentTime.Year, currentTime.Month, currentTime.Day, 0, 0, 0);
@@ -156,7 +156,7 @@ public class MiniGameBase : MonoBehaviour
             {
                 bw.Write(m_PlayCount[i]);
             }
-            bw.Write(isSpecialHighScore);
+            bw.Write(m_SpecialHighScore);
             // ToBinary keeps the DateTime kind, so FromBinary restores the same value and kind on
             // load.
             bw.Write(m_HighScoreResetTime.ToBinary());
@@ -196,7 +196,7 @@ public class MiniGameBase : MonoBehaviour
             {
                 m_PlayCount[i] = br.ReadInt32();
             }
-            isSpecialHighScore = br.ReadInt32();
+            m_SpecialHighScore = br.ReadInt32();
             m_HighScoreResetTime = System.DateTime.FromBinary(br.ReadInt64());
         }
     }

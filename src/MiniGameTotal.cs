@@ -225,10 +225,10 @@ public class MiniGameTotal : MonoBehaviour
 			break;
 		}
 
-		float metorix = m_FinishTelop.worldSize.x;
+		float width = m_FinishTelop.worldSize.x;
 		// Places the banner half its own width left of the origin, measured after the frame is
 		// chosen so the size matches the shown frame.
-		m_FinishTelop.worldPosition = new Vector2(-1.0f * (metorix / 2.0f),0.0f);
+		m_FinishTelop.worldPosition = new Vector2(-1.0f * (width / 2.0f),0.0f);
 	}
 	public bool FinishTelopAction(){
 		// Counters advance at 62.5 units per second, so 15 units is 0.24 s; the banner swings from
@@ -504,7 +504,7 @@ public class MiniGameTotal : MonoBehaviour
 			
 			// The shown reward is the coin count times the per-level cash value; for example 3
 			// times 100 gives 300 before currency formatting.
-			m_CoinGetTextFrame.text = "[NUM]".Replace("[NUM]",(StringsUtility.ChangeCurrency(getcoinnum * COMMON.CommonPetData.getInstance().m_LimitTime.m_ClearSecondCash[Level])).ToString());
+			m_CoinGetTextFrame.text = "[NUM]".Replace("[NUM]",StringsUtility.ChangeCurrency(getcoinnum * COMMON.CommonPetData.getInstance().m_LimitTime.m_ClearSecondCash[Level]));
 		}
 	}
 	public bool ResultProduction(){

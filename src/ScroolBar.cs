@@ -53,8 +53,6 @@ public class ScroolBar : MonoBehaviour {
     /// スクロールするよ
     /// </summary>
     public float SetTitScroolPosition(Vector2 movePos) {
-        float returnRate = 0.0f;
-
         // If the bar is as tall as the frame, subLength is 0, bottomPoint equals topPoint and the
         // division below gives NaN.
         float subLength = FRAME_SIZE.y - BAR_SIZE.y;		// スクロール距離
@@ -67,8 +65,7 @@ public class ScroolBar : MonoBehaviour {
         // at the bottom.
         float dif = setPoint - topPoint;						// 0=>マイナスの値になるんだよ
 
-        returnRate = Mathf.Abs(dif) / Mathf.Abs(bottomPoint - topPoint);
-        return returnRate;
+        return Mathf.Abs(dif) / Mathf.Abs(bottomPoint - topPoint);
     }
 
     public bool isTouchScroolTit(Vector2 touchpoint) {

@@ -181,10 +181,8 @@ public class TimeChargeManager : WindowAttachment {
     }
 
     private void i_ItemPositionScrool() {
-        float movedist = ScroolDistance;
-
         for (int i = 0; i < m_ButtonLists.Count; i++) {
-            m_ButtonLists[i].AddScrool(movedist);
+            m_ButtonLists[i].AddScrool(ScroolDistance);
         }
     }
 
@@ -226,8 +224,7 @@ public class TimeChargeManager : WindowAttachment {
                 // A new press while the list is being dragged resets the anchor, so the drag does
                 // not jump.
                 if (Input.GetMouseButtonDown(0)) {
-                    Vector2 mpos = OT.view.mouseWorldPosition;
-                    m_TouchSpot = mpos;
+                    m_TouchSpot = OT.view.mouseWorldPosition;
                     return;
                 }
                 if (Input.GetMouseButtonUp(0)) {
@@ -247,8 +244,7 @@ public class TimeChargeManager : WindowAttachment {
                         i_ChangeScroolState(eSCROOL_STATE.eRANGE_OVER_RELEASE);
                     } else {
                         Vector2 mpos = OT.view.mouseWorldPosition;
-                        float dif = mpos.y - m_TouchSpot.y;
-                        m_ScroolStep = dif;
+                        m_ScroolStep = mpos.y - m_TouchSpot.y;
                         i_ChangeScroolState(eSCROOL_STATE.eRELEASE);
                     }
                 } else if (Input.GetMouseButton(0)) {
@@ -287,8 +283,7 @@ public class TimeChargeManager : WindowAttachment {
                     i_ChangeScroolState(eSCROOL_STATE.eNONE);
                 }
                 if (Input.GetMouseButtonDown(0)) {
-                    Vector2 mpos = OT.view.mouseWorldPosition;
-                    m_TouchSpot = mpos;
+                    m_TouchSpot = OT.view.mouseWorldPosition;
                     i_ChangeScroolState(eSCROOL_STATE.ePUSHING);
                 }
                 break;
@@ -302,8 +297,7 @@ public class TimeChargeManager : WindowAttachment {
                     i_ChangeScroolState(eSCROOL_STATE.eNONE);
                 }
                 if (Input.GetMouseButtonDown(0)) {
-                    Vector2 mpos = OT.view.mouseWorldPosition;
-                    m_TouchSpot = mpos;
+                    m_TouchSpot = OT.view.mouseWorldPosition;
                     i_ChangeScroolState(eSCROOL_STATE.ePUSHING);
                 }
                 break;

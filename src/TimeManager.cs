@@ -7,10 +7,6 @@ public class TimeManager : MonoBehaviour
 
     public DateTime m_Time;
 
-    public TimeManager()
-    {
-    }
-
     public static TimeManager GetInstance()
     {
         if (TimeManager.s_Instance == null)

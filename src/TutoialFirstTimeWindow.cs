@@ -64,15 +64,15 @@ public class TutoialFirstTimeWindow : MonoBehaviour {
             } else if (Input.GetMouseButton(0)) {
                 Vector2 mpos = OT.view.mouseWorldPosition;
                 // A positive number means the pointer moved up, which moves the window up as well.
-                float num = -(m_touchPos.y - mpos.y);
+                float deltaY = -(m_touchPos.y - mpos.y);
                 // The lock is released after a 5-unit move, and it is set again on every release.
-                if (isMoveLock && Mathf.Abs(num) >= 5.0f) {
+                if (isMoveLock && Mathf.Abs(deltaY) >= 5.0f) {
                     isMoveLock = false;
                 }
                 m_touchPos = mpos;
                 // The offset stays between 0 and the computed scroll size, so the window never
                 // goes below its base position.
-                m_NowMovedScrool = Mathf.Clamp(m_NowMovedScrool + num, 0.0f, m_ScroolSize);
+                m_NowMovedScrool = Mathf.Clamp(m_NowMovedScrool + deltaY, 0.0f, m_ScroolSize);
                 m_Window.worldPosition = BASE_POS + new Vector2(0.0f, m_NowMovedScrool);
             }
         }
